@@ -1,0 +1,7 @@
+namespace GeometricOptics {
+    public enum OpticalType {
+        Absorption,
+        Reflection,
+        Refraction
+    }
+}
