@@ -414,7 +414,7 @@ namespace GeometricOptics
             listAngles = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 300, 200), header, fnt, valuesTable, fntSelected, -1);
 
             // height
-            listAngles.MaximumHeightLimit = ListMaxHeight.CurrentMaxHeight;
+            listAngles.MaximumHeightLimit = ListMaxHeight.None;
             listAngles.OptimalHeight();
 
             // width

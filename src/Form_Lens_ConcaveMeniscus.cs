@@ -151,7 +151,7 @@ namespace GeometricOptics
          listLens = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 300, 200),
             strColumns, fntListView, strItems, fntSelected);
          ListLens_InfoUpdate(); 
-         listLens.MaximumHeightLimit = ListMaxHeight.Limited;
+         listLens.MaximumHeightLimit = ListMaxHeight.None;
          listLens.OptimalHeight();
          listLens.OptimalWidth();
          listLens.ShowVerGrid = true;
@@ -438,7 +438,7 @@ namespace GeometricOptics
                           m_lens.Center_InnerCurve, m_lens.RadiusInner,
                           Auxi_Convert.RadianToDegree(m_lens.AngleInnerCenterToA),
                           Auxi_Convert.RadianToDegree(-2 * m_lens.AlphaInner),
-                          ref nCross, ref ptCross, ref ptCenter);
+                          out nCross, out ptCross, out ptCenter);
             if (nCross > 0)
             {
                ptCenterNearest = ptCross;
@@ -449,7 +449,7 @@ namespace GeometricOptics
                           m_lens.Center_OuterCurve, m_lens.RadiusOuter,
                           Auxi_Convert.RadianToDegree(m_lens.AngleOuterCenterToD),
                           Auxi_Convert.RadianToDegree(-2 * m_lens.AlphaOuter),
-                          ref nCross, ref ptCross, ref ptCenter);
+                          out nCross, out ptCross, out ptCenter);
             if (nCross > 0)
             {
                ptCenterFurthest = ptCross;

@@ -89,8 +89,8 @@ namespace GeometricOptics
                   ",  " + maxValue.ToString(strFormat) + "] range";
       textboxNewValue.Location = new Point(20,20);
       ccNewValue = new MG.Control_FreeComment( // ввод числа 
-        this, mover, textboxNewValue, MG.Side.SIDE_RIGHT, 
-        MG.SideAlignment.CENTER, 
+        this, mover, textboxNewValue, MG.Side.Right, 
+        MG.SideAlignment.Center, 
         4f, txtComment, fntSelected, 0, Color.Blue); 
       ccNewValue.Control.Text = defaultValue.ToString(strFormat);
       ((MG.Comment_Adh)ccNewValue.Comment).Rotatable = false;

@@ -402,14 +402,14 @@ namespace GeometricOptics
                 new RectangleF(r.Right + 20f, chboxNamesAll.Top,
                 nBtnSize, nBtnSize),
                 Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Names.Resizing = Resizing.Lock;
+            btnClr_Names.Resizing = Resizing.None;
 
             // Left bottom elem: change font of letters in cells
             btnFont = new Button_Drawing(this, mover,
                 new RectangleF(btnClr_Names.Left, btnClr_Names.Bottom +
                 space.VerMin, nBtnSize, nBtnSize),
                 Auxi_Drawing.ButtonTop_Letters);
-            btnFont.Resizing = Resizing.Lock;
+            btnFont.Resizing = Resizing.None;
 
             // Group
             GroupParameters gp = new GroupParameters(this, fntTitleDefault);
@@ -459,7 +459,7 @@ namespace GeometricOptics
                 new RectangleF(r.Right + 20f, chboxMarksAll.Top,
                 nBtnSize, nBtnSize),
                 Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Marks.Resizing = Resizing.Lock;
+            btnClr_Marks.Resizing = Resizing.None;
 
             // Group
             GroupParameters gp = new GroupParameters(this, fntTitleDefault);
@@ -492,7 +492,7 @@ namespace GeometricOptics
             btnClr_Body = new Button_Drawing(this, mover,
                 new RectangleF(ptLT.X, ptLT.Y, nBtnSize, nBtnSize),
                 Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Body.Resizing = Resizing.Lock;
+            btnClr_Body.Resizing = Resizing.None;
 
             // Right elem: CheckBox_GR for symmetry
             chboxSymmetric = new CheckBox_GR(this, mover, new PointF(
@@ -528,7 +528,7 @@ namespace GeometricOptics
             btnClr_Axis = new Button_Drawing(this, mover,
                 new RectangleF(ptLT.X, ptLT.Y, nBtnSize, nBtnSize),
                 Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Axis.Resizing = Resizing.Lock;
+            btnClr_Axis.Resizing = Resizing.None;
 
             // Right elem: CheckBox_GR for long axis between centers
             chboxAxisLong = new CheckBox_GR(this, mover, new PointF(
@@ -628,7 +628,7 @@ namespace GeometricOptics
                 Auxi_Drawing.Text(grfx, strNames[i], fntLettersInCells,
                     0, clrLettersInCells, Auxi_Geometry.
                     Middle(cellsNames.CellArea(i)),
-                    TextBasis.Middle);
+                    TextBasis.M);
             }
         }
 
@@ -710,7 +710,7 @@ namespace GeometricOptics
                 Auxi_Drawing.Text(grfx, strMarks[i], fntLettersInCells,
                     0, clrLettersInCells, Auxi_Geometry.
                     Middle(cellsMarks.CellArea(i)),
-                    TextBasis.Middle);
+                    TextBasis.M);
             }
         }
 

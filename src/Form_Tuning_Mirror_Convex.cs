@@ -177,7 +177,7 @@ namespace GeometricOptics
 
             // Trackbar.
             Double d = (this.mirrorSrc.Thickness - this.minThickness) / (this.maxThickness - this.minThickness);
-            this.trackbar = new Trackbar_GR(this, this.mover, Side.N, new PointF(x, ptLT.Y + 30), 120, d);
+            this.trackbar = new Trackbar_GR(this, this.mover, Side.Top, new PointF(x, ptLT.Y + 30), 120, d);
             this.trackbar.TicksNumber = 5;
             Auxi_Geometry.String_Measure(this, "Thickness", this.fntSelected);
             this.trackbar.AddComment(0, 6, TextBasis.N, this.minThickness.ToString("F0"), this.fntSelected, 0, this.ForeColor);

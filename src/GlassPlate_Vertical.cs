@@ -283,7 +283,7 @@ public class GlassPlate_Vertical: GraphicalObject {
 
       // side
       } else if (iNode < 8) {
-        PointF ptTemp = Auxi_Geometry.Segment_NearestPoint(ptMouse, ptEndIn, ptEndOut);
+        PointF ptTemp = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
 
         if (iNode == 4) {
           m_ptsCorner[0].X = m_ptsCorner[3].X = ptTemp.X;

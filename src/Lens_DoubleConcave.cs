@@ -535,37 +535,37 @@ namespace GeometricOptics
             {
                 // shift for nicer text positioning
                 Auxi_Drawing.Text(grfx, "A", fntPointNames, 0, clrPointNames,
-                    Auxi_Geometry.PointToPoint(ptA, m_angle + Math.PI / 2, shiftLetters), TextBasis.BasisB);
+                    Auxi_Geometry.PointToPoint(ptA, m_angle + Math.PI / 2, shiftLetters), TextBasis.M);
             }
             if (bShow_nameD)
             {
                 // shift for nicer text positioning
                 Auxi_Drawing.Text(grfx, "D", fntPointNames, 0, clrPointNames,
-                    Auxi_Geometry.PointToPoint(ptD, m_angle + Math.PI / 2, shiftLetters), TextBasis.BasisB);
+                    Auxi_Geometry.PointToPoint(ptD, m_angle + Math.PI / 2, shiftLetters), TextBasis.M);
             }
             if (bShow_nameB)
             {
                 // shift for nicer text positioning
                 Auxi_Drawing.Text(grfx, "B", fntPointNames, 0, clrPointNames,
-                    Auxi_Geometry.PointToPoint(ptB, m_angle - Math.PI / 2, shiftLetters), TextBasis.BasisB);
+                    Auxi_Geometry.PointToPoint(ptB, m_angle - Math.PI / 2, shiftLetters), TextBasis.M);
             }
             if (bShow_nameE)
             {
                 // shift for nicer text positioning
                 Auxi_Drawing.Text(grfx, "E", fntPointNames, 0, clrPointNames,
-                    Auxi_Geometry.PointToPoint(ptE, m_angle - Math.PI / 2, shiftLetters), TextBasis.BasisB);
+                    Auxi_Geometry.PointToPoint(ptE, m_angle - Math.PI / 2, shiftLetters), TextBasis.M);
             }
             if (bShow_nameN)
             {
                 // shift for nicer text positioning
                 Auxi_Drawing.Text(grfx, "N", fntPointNames, 0, clrPointNames,
-                    Auxi_Geometry.PointToPoint(ptN, m_angle - (Math.PI + Math.PI / 2) / 2, shiftLetters), TextBasis.BasisB);
+                    Auxi_Geometry.PointToPoint(ptN, m_angle - (Math.PI + Math.PI / 2) / 2, shiftLetters), TextBasis.M);
             }
             if (bShow_nameK)
             {
                 // shift for nicer text positioning
                 Auxi_Drawing.Text(grfx, "K", fntPointNames, 0, clrPointNames,
-                    Auxi_Geometry.PointToPoint(ptK, m_angle - Math.PI / 4, shiftLetters), TextBasis.BasisB);
+                    Auxi_Geometry.PointToPoint(ptK, m_angle - Math.PI / 4, shiftLetters), TextBasis.M);
             }
         }
         public RectangleF RectAround_withAuxi()
@@ -573,17 +573,17 @@ namespace GeometricOptics
             RectangleF rectAround = RectAround;
             SizeF sizeFM = Auxi_Geometry.String_Measure(m_form, "W", fntPointNames);
             if (bShow_nameA) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(
-                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptA, m_angle + Math.PI / 2, shiftLetters), TextBasis.BasisB)));
+                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptA, m_angle + Math.PI / 2, shiftLetters), TextBasis.M)));
             if (bShow_nameD) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(
-                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptD, m_angle + Math.PI / 2, shiftLetters), TextBasis.BasisB)));
+                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptD, m_angle + Math.PI / 2, shiftLetters), TextBasis.M)));
             if (bShow_nameB) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(
-                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptB, m_angle - Math.PI / 2, shiftLetters), TextBasis.BasisB)));
+                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptB, m_angle - Math.PI / 2, shiftLetters), TextBasis.M)));
             if (bShow_nameE) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(
-                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptE, m_angle - Math.PI / 2, shiftLetters), TextBasis.BasisB)));
+                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptE, m_angle - Math.PI / 2, shiftLetters), TextBasis.M)));
             if (bShow_nameN) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(
-                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptN, m_angle - (Math.PI + Math.PI / 2) / 2, shiftLetters), TextBasis.BasisB)));
+                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptN, m_angle - (Math.PI + Math.PI / 2) / 2, shiftLetters), TextBasis.M)));
             if (bShow_nameK) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(
-                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptK, m_angle - Math.PI / 4, shiftLetters), TextBasis.BasisB)));
+                Auxi_Geometry.TextGeometry(sizeFM, 0, Auxi_Geometry.PointToPoint(ptK, m_angle - Math.PI / 4, shiftLetters), TextBasis.M)));
             if (bShow_AxisBetweenCenters) rectAround = RectangleF.Union(rectAround, Auxi_Geometry.RectangleAroundPoints(BasicPoints));
             return rectAround;
         }
@@ -612,8 +612,8 @@ namespace GeometricOptics
             new CoverNode(3,ptE,sensCorner),
             new CoverNode(4,ptA,ptD,sensEdges),
             new CoverNode(5,ptB,ptE,sensEdges),
-            new CoverNode(6,ptCL,radius_L,Behaviour.CrossOutside),
-            new CoverNode(7,ptCR,radius_R,Behaviour.CrossOutside),
+            new CoverNode(6,ptCL,radius_L,Behaviour.Transparent),
+            new CoverNode(7,ptCR,radius_R,Behaviour.Transparent),
             new CoverNode(8,Corners)
         };
             cover = new Cover(nomi);
@@ -628,7 +628,7 @@ namespace GeometricOptics
                 cover.SetCursor(NodeShape.Strip, Cursors.SizeWE);
             }
             if (!base.Movable) cover.SetCursor(NodeShape.Polygon, Cursors.NoMove2D);
-            if (base.TransparentForMover) cover.SetBehaviour(Behaviour.CrossOutside);
+            if (base.TransparentForMover) cover.SetBehaviour(Behaviour.Transparent);
         }
         public void Press(Point ptMouse, MouseButtons catcher, int iNode)
         {

@@ -793,27 +793,27 @@ namespace GeometricOptics
 			if (bShow_nameA) Auxi_Drawing.Text (grfx, "A", 
 				fntPointNames, 0, clrPointNames, 
 				Auxi_Geometry.PointToPoint (ptA, m_angle + Math.PI/2, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter);
+					shiftLetters), TextBasis.M);
 			if (bShow_nameD) Auxi_Drawing.Text (grfx, "D", 
 				fntPointNames, 0, clrPointNames, 
 				Auxi_Geometry.PointToPoint (ptD, m_angle + Math.PI/2, 
-				shiftLetters), TextBasis.HorizontalCenterVerticalCenter);
+				shiftLetters), TextBasis.M);
 			if (bShow_nameB) Auxi_Drawing.Text (grfx, "B", 
 				fntPointNames, 0, clrPointNames, 
 				Auxi_Geometry.PointToPoint (ptB, m_angle - Math.PI/2, 
-				shiftLetters), TextBasis.HorizontalCenterVerticalCenter);
+				shiftLetters), TextBasis.M);
 			if (bShow_nameE) Auxi_Drawing.Text (grfx, "E", 
 				fntPointNames, 0, clrPointNames, 
 				Auxi_Geometry.PointToPoint (ptE, m_angle - Math.PI/2, 
-				shiftLetters), TextBasis.HorizontalCenterVerticalCenter);
+				shiftLetters), TextBasis.M);
 			if (bShow_nameM) Auxi_Drawing.Text (grfx, "M", 
 				fntPointNames, 0, clrPointNames,
 				Auxi_Geometry.PointToPoint (ptM, m_angle - 5*Math.PI/8, 
-				shiftLetters), TextBasis.HorizontalCenterVerticalCenter);
+				shiftLetters), TextBasis.M);
 			if (bShow_nameC) Auxi_Drawing.Text (grfx, "C", 
 				fntPointNames, 0, clrPointNames, 
 				Auxi_Geometry.PointToPoint (ptC, m_angle - Math.PI/2, 
-				shiftLetters), TextBasis.HorizontalCenterVerticalCenter);
+				shiftLetters), TextBasis.M);
 		}
 
 		public RectangleF RectAround_withAuxi ()
@@ -825,32 +825,32 @@ namespace GeometricOptics
 				 Auxi_Geometry.RectangleAroundPoints (
 					Auxi_Geometry.TextGeometry (sizTestWidth, 0, 
 					Auxi_Geometry.PointToPoint (ptA, m_angle + Math.PI/2, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter)));
+					shiftLetters), TextBasis.M)));
 			if (bShow_nameD) rectf = RectangleF.Union (rectf, 
 				Auxi_Geometry.RectangleAroundPoints (
 				Auxi_Geometry.TextGeometry (sizTestWidth, 0, 
 				Auxi_Geometry.PointToPoint (ptD, m_angle + Math.PI/2, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter)));
+					shiftLetters), TextBasis.M)));
 			if (bShow_nameB) rectf = RectangleF.Union (rectf, 
 				Auxi_Geometry.RectangleAroundPoints (
 				Auxi_Geometry.TextGeometry (sizTestWidth, 0, 
 				Auxi_Geometry.PointToPoint (ptB, m_angle - Math.PI/2, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter)));
+					shiftLetters), TextBasis.M)));
 			if (bShow_nameE) rectf = RectangleF.Union (rectf, 
 				Auxi_Geometry.RectangleAroundPoints (
 				Auxi_Geometry.TextGeometry (sizTestWidth, 0, 
 				Auxi_Geometry.PointToPoint (ptE, m_angle - Math.PI/2, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter)));
+					shiftLetters), TextBasis.M)));
 			if (bShow_nameM) rectf = RectangleF.Union (rectf, 
 				Auxi_Geometry.RectangleAroundPoints (
 				Auxi_Geometry.TextGeometry (sizTestWidth, 0, 
 				Auxi_Geometry.PointToPoint (ptM, m_angle - 5*Math.PI/8, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter)));
+					shiftLetters), TextBasis.M)));
 			if (bShow_nameC) rectf = RectangleF.Union (rectf, 
 				Auxi_Geometry.RectangleAroundPoints (
 				Auxi_Geometry.TextGeometry (sizTestWidth, 0, 
 				Auxi_Geometry.PointToPoint (ptC, m_angle - Math.PI/2, 
-					shiftLetters), TextBasis.HorizontalCenterVerticalCenter)));
+					shiftLetters), TextBasis.M)));
 			if (bShow_Axis) rectf = RectangleF.Union (rectf, 
 				Auxi_Geometry.RectangleAroundPoints (this.BasicPoints));
 			return (rectf);
@@ -879,28 +879,28 @@ namespace GeometricOptics
 					new CoverNode (4, ptB, ptE, fltFatten), 
 					new CoverNode (5, ptD, ptE, fltFatten), 
 					new CoverNode (6, ptC, m_radiusCurvature, 
-						Behaviour.TransparentForAll), 
+						Behaviour.Transparent), 
 					new CoverNode (7, Corners)
 				};
 			cover = new Cover (nodes);
 			if (ptC.Y == ptM.Y)
 			{
-				cover.SetCursor (NodeShape.Line, Cursors.SizeWE);
+				cover.SetCursor (NodeShape.Strip, Cursors.SizeWE);
 				cover.SetNodeCursor (3, Cursors.SizeNS);
 				cover.SetNodeCursor (4, Cursors.SizeNS);
 				cover.SetNodeCursor (5, Cursors.SizeWE);
 			}
 			else if (ptC.X == ptM.X)
 			{
-				cover.SetCursor (NodeShape.Line, Cursors.SizeNS);
+				cover.SetCursor (NodeShape.Strip, Cursors.SizeNS);
 				cover.SetNodeCursor (3, Cursors.SizeWE);
 				cover.SetNodeCursor (4, Cursors.SizeWE);
 				cover.SetNodeCursor (5, Cursors.SizeNS);
 			}
-			if (! Movable) cover.SetCursor (NodeShape.Square, 
+			if (! Movable) cover.SetCursor (NodeShape.Polygon, 
 				Cursors.NoMove2D);
 			if (TransparentForMover) cover.SetBehaviour 
-				(Behaviour.TransparentForAll);
+				(Behaviour.Transparent);
 
 		}
 //************************************************************************

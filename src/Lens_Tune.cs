@@ -197,7 +197,7 @@ namespace GeometricOptics
             btnClr_Body = new Button_Drawing(this, mover, new RectangleF(chboxAxis.Left, 
                 groupAxis.Bottom + nBtnSize, nBtnSize, nBtnSize), 
                 new Delegate_DrawInRect(Auxi_Drawing.ButtonTop_Rainbow), "Body", fntSelected);
-            btnClr_Body.Resizing = Resizing.NoResizing;
+            btnClr_Body.Resizing = Resizing.None;
             //
             info = new Info_Resizable(this, mover, new PointF(xForm, 
                 groupMarks.Bottom + spc.Ver_betweenFrames), txtInfo, fntSelected, Color.LightYellow);
@@ -220,11 +220,11 @@ namespace GeometricOptics
             //
             btnClr_Names = new Button_Drawing(this, mover, new RectangleF(cellsNamesArea.Right + 20,
                                 chboxNamesAll.Top, nBtnSize, nBtnSize), new Delegate_DrawInRect(Auxi_Drawing.ButtonTop_Rainbow));
-            btnClr_Names.Resizing = Resizing.NoResizing;
+            btnClr_Names.Resizing = Resizing.None;
             //
             btnFont = new Button_Drawing(this, mover, new RectangleF(btnClr_Names.Left, btnClr_Names.Bottom + spc.VerMin,
                                 nBtnSize, nBtnSize), new Delegate_DrawInRect(Auxi_Drawing.ButtonTop_Letters));
-            btnFont.Resizing = Resizing.NoResizing;
+            btnFont.Resizing = Resizing.None;
 
             // group
             groupNames = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault), 
@@ -259,7 +259,7 @@ namespace GeometricOptics
             btnClr_Marks = new Button_Drawing(this, mover, new RectangleF(cellsMarksArea.Right + 20, 
                                 chboxMarksAll.Top, nBtnSize, nBtnSize),
                                 new Delegate_DrawInRect(Auxi_Drawing.ButtonTop_Rainbow));
-            btnClr_Marks.Resizing = Resizing.NoResizing;
+            btnClr_Marks.Resizing = Resizing.None;
 
             // group
             groupMarks = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault),
@@ -283,7 +283,7 @@ namespace GeometricOptics
             btnClr_Axis = new Button_Drawing(this, mover, new RectangleF(rectAroundChb.Right + 20,
                 Auxi_Geometry.Middle(rectAroundChb).Y - nBtnSize / 2, 
                 nBtnSize, nBtnSize), new Delegate_DrawInRect(Auxi_Drawing.ButtonTop_Rainbow));
-            btnClr_Axis.Resizing = Resizing.NoResizing;
+            btnClr_Axis.Resizing = Resizing.None;
 
             // group
             groupAxis = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault),
@@ -333,7 +333,7 @@ namespace GeometricOptics
             for (int n = 0; n < minCells; n++)
             {
                 Auxi_Drawing.Text(grfx, strNames[n], fntLettersInCells, 0, clrLettersInCells,
-                                        Auxi_Geometry.Middle(cellsNames.CellArea(n)), TextBasis.BtmCenter);
+                                        Auxi_Geometry.Middle(cellsNames.CellArea(n)), TextBasis.M);
             }
         }
         public void DrawCells_groupMarks(Graphics grfx)
@@ -368,7 +368,7 @@ namespace GeometricOptics
             for (int n = 0; n < minCells; n++)
             {
                 Auxi_Drawing.Text(grfx, strMarks[n], fntLettersInCells, 0, clrLettersInCells,
-                                        Auxi_Geometry.Middle(cellsMarks.CellArea(n)), TextBasis.BtmCenter);
+                                        Auxi_Geometry.Middle(cellsMarks.CellArea(n)), TextBasis.M);
             }
         }
         //

@@ -353,7 +353,7 @@ namespace GeometricOptics {
                 cover.SetCursor(NodeShape.Polygon, Cursors.NoMove2D);
             }
             if (TransparentForMover) {
-                cover.SetBehaviour(Behaviour.TransparentForMoveOnPolygon);
+                cover.SetBehaviour(Behaviour.Transparent);
             }
         }
 

@@ -100,7 +100,7 @@ namespace GeometricOptics {
                 "Focal length (f = R/2)", (this.mirror.RadiusCurvature/2).ToString("F2") };
             Font fntList = Auxi_Common.FontZoomed(this.fntSelected, 1.15);
             this.listMirror = new ListView_GR(this, this.mover, new RectangleF(ptLT.X, ptLT.Y, 300, 200), colHead, fntList, listRows, this.fntSelected, -1);
-            this.listMirror.MaximumHeightLimit = ListMaxHeight.none;
+            this.listMirror.MaximumHeightLimit = ListMaxHeight.None;
             this.listMirror.OptimalHeight();
             this.listMirror.OptimalWidth();
             this.listMirror.Width = this.listMirror.ColumnsSumWidth + 20;
@@ -413,7 +413,7 @@ namespace GeometricOptics {
                 }
             }
             this.listRays.RenewText(raysOut.ToArray());
-            this.listRays.MaximumHeightLimit = ListMaxHeight.none;
+            this.listRays.MaximumHeightLimit = ListMaxHeight.None;
         }
         /// <summary>
         /// Находит маршрут испущенного луча при его отражении от зеркала.

@@ -165,13 +165,13 @@ namespace GeometricOptics
           listPrism = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 300.0f, 200.0f),
                                                   strHead, fntSize_115, strItem, fntSelected);
 
-          listPrism.MaximumHeightLimit = ListMaxHeight.FromListHeadToPrismTop;
+          listPrism.MaximumHeightLimit = ListMaxHeight.None;
           listPrism.OptimalHeight();
           listPrism.OptimalWidth();
           listPrism.ShowVerGrid = true;
           listPrism.UnderlinedItems = new int[] { 3 };
           //
-          listPrism.SetComment(Side.Up, SideAlignment.Center, 3.0f, "Prism", listPrism.Font_Head,
+          listPrism.SetComment(Side.Top, SideAlignment.Center, 3.0f, "Prism", listPrism.Font_Head,
                                                      0, Color.Blue);
           //
          }
@@ -198,7 +198,7 @@ namespace GeometricOptics
           listColors = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 600.0f, 200.0f),
                                                     strHead, fntSize_115, strItem, fntSelected);
 
-          listColors.MaximumHeightLimit = ListMaxHeight.FromListHeadToPrismTop;
+          listColors.MaximumHeightLimit = ListMaxHeight.None;
           listColors.OptimalHeight();
           listColors.OptimalWidth();
           listColors.ShowVerGrid = true;
@@ -232,7 +232,7 @@ namespace GeometricOptics
          //
          listRays = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 600.0f, 200.0f),
                                                  strHead, fntSize_115, strItem, fntSelected);
-         listRays.MaximumHeightLimit = ListMaxHeight.FromListHeadToPrismTop;
+         listRays.MaximumHeightLimit = ListMaxHeight.None;
          listRays.OptimalHeight();
          listRays.OptimalWidth();
          listRays.ShowVerGrid = true;

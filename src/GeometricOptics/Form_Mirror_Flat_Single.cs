@@ -67,7 +67,7 @@ public partial class Form_Mirror_Flat_Single : Form
       listParams = new ListView_GR(this, mover, new RectangleF(ptLT, new SizeF(300,200)),
                                       headerParams, fntSelected, itemsParams, fntSelected,
                                       -1);
-      listParams.MaximumHeightLimit = ListMaxHeight.UnLimited;
+      listParams.MaximumHeightLimit = ListMaxHeight.None;
       listParams.OptimalHeight();
       listParams.OptimalWidth();
       float widthCol1 = listParams.ColumnsWidth[1]*3/2;
@@ -75,7 +75,7 @@ public partial class Form_Mirror_Flat_Single : Form
       listParams.Width = (float)listParams.ColumnsSumWidth + 16;
       listParams.ShowVerGrid = true;
       listParams.UnderlinedItems = new int[] {2,4};
-      listParams.SetComment(Side.Down, SideAlignment.Left, 4, "All angles are in degrees",
+      listParams.SetComment(Side.Bottom, SideAlignment.Left, 4, "All angles are in degrees",
                                                           fntSelected, 0, ForeColor);
       }
    public void ListParamsUpdate()

@@ -73,7 +73,7 @@ namespace GeometricOptics
             textboxValue.Location = new Point(shift, shift);
 
             // Create the object
-            ccValue = new Control_FreeComment(this, mover, textboxValue, Side.second, SideAlignment.outer,
+            ccValue = new Control_FreeComment(this, mover, textboxValue, Side.Right, SideAlignment.Right,
                 4F, strCmnt, fntSelected);
             ccValue.Control.Text = fNew.ToString(strFormat);
 

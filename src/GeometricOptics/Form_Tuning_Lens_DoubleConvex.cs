@@ -267,9 +267,9 @@ namespace GeometricOptics
             RectangleF rectCells = new RectangleF(chboxNamesAll.Left, chboxNamesAll.Bottom + sp.VerMin, columns * m_fCellSide + 2, rows * m_fCellSide + 2);
             cellsNames = new Rectangle_CellsInView(this, mover, rectCells, strNames.Length, m_fCellSide, m_fCellSide, DrawCells_groupNames);
             btnClr_Names = new Button_Drawing(this, mover, new RectangleF(rectCells.Right + 20, chboxNamesAll.Top, nBtnSize, nBtnSize), Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Names.Resizing = Resizing.No;
+            btnClr_Names.Resizing = Resizing.None;
             btnFont = new Button_Drawing(this, mover, new RectangleF(btnClr_Names.Left, btnClr_Names.Bottom + sp.VerMin, nBtnSize, nBtnSize), Auxi_Drawing.ButtonTop_Letters);
-            btnFont.Resizing = Resizing.No;
+            btnFont.Resizing = Resizing.None;
             groupNames = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault), "Names",
                 ElemsArea_groupNames, DrawElems_groupNames, SynchroMove_groupNames, IntoMover_groupNames);
             // По параметрам актёра вычислить синхронные изменения в диалоге
@@ -289,7 +289,7 @@ namespace GeometricOptics
             RectangleF rectCells = new RectangleF(chboxMarksAll.Left, chboxMarksAll.Bottom + sp.VerMin, columns * m_fCellSide + 2, rows * m_fCellSide + 2);
             cellsMarks = new Rectangle_CellsInView(this, mover, rectCells, strMarks.Length, m_fCellSide, m_fCellSide, DrawCells_groupMarks);
             btnClr_Marks = new Button_Drawing(this, mover, new RectangleF(rectCells.Right + 20, chboxMarksAll.Top, nBtnSize, nBtnSize), Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Marks.Resizing = Resizing.No;
+            btnClr_Marks.Resizing = Resizing.None;
             groupMarks = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault), "Marks",
                 ElemsArea_groupMarks, DrawElems_groupMarks, SynchroMove_groupMarks, IntoMover_groupMarks);
             // По параметрам актёра вычислить синхронные изменения в диалоге
@@ -302,7 +302,7 @@ namespace GeometricOptics
         private void DefaultView_groupBody(PointF ptLT)
         {
             btnClr_Body = new Button_Drawing(this, mover, new RectangleF(ptLT, new SizeF(nBtnSize, nBtnSize)), Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Body.Resizing = Resizing.No;
+            btnClr_Body.Resizing = Resizing.None;
             chboxSymmetric = new CheckBox_GR(this, mover, new PointF(btnClr_Body.Right + 20,
                 Auxi_Geometry.Middle(btnClr_Body.RectAround).Y - CheckBox_GR.SquareSide / 2), "Symmetric", fntSelected);
             groupBody = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault), "Body",
@@ -318,7 +318,7 @@ namespace GeometricOptics
         {
             Spaces sp = new Spaces(this, fntSelected);
             btnClr_Axis = new Button_Drawing(this, mover, new RectangleF(ptLT, new SizeF(nBtnSize, nBtnSize)), Auxi_Drawing.ButtonTop_Rainbow);
-            btnClr_Axis.Resizing = Resizing.No;
+            btnClr_Axis.Resizing = Resizing.None;
             chboxAxisLong = new CheckBox_GR(this, mover, new PointF(btnClr_Axis.Right + 20, btnClr_Axis.Top), "Long", fntSelected);
             chboxAxisInside = new CheckBox_GR(this, mover, new PointF(chboxAxisLong.Left, chboxAxisLong.RectAround.Bottom + sp.Ver_betweenFrames), "Inside lens", fntSelected);
             groupAxis = new Group_ArbitraryElements(this, mover, ptLT, new GroupParameters(this, fntTitleDefault), "Axis",

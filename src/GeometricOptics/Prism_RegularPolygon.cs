@@ -131,12 +131,12 @@ namespace GeometricOptics
             listPrism = new ListView_GR(this, mover,
                 new RectangleF(ptLT.X, ptLT.Y, 300, 200), strHeaders, fntZoomed, strDisplayed,
                 fntSelected, -1);
-            listPrism.MaximumHeightLimit = ListMaxHeight.noLimit;
+            listPrism.MaximumHeightLimit = ListMaxHeight.None;
             listPrism.OptimalHeight();
             listPrism.OptimalWidth();
             listPrism.ShowVerGrid = true;
             listPrism.UnderlinedItems = new int[2] { 1, 3 };
-            listPrism.SetComment(Side.N, SideAlignment.Left, 3,
+            listPrism.SetComment(Side.Top, SideAlignment.Left, 3,
                 "Prism", fntZoomed, 0, Color.Blue);
             listPrism.Comment.Rotatable = false;
         }

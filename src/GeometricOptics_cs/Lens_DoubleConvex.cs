@@ -559,23 +559,23 @@ namespace GeometricOptics
             if( bShow_nameA )
                 grfx.Text( "A", fntPointNames, 0, clrPointNames,
                     Auxi_Geometry.PointToPoint( this.lens_R.Point_A,
-                    this.lens_R.Angle + Math.PI / 2, shiftLetters ), TextBasis.CenterLeftBottom );
+                    this.lens_R.Angle + Math.PI / 2, shiftLetters ), TextBasis.M );
             if( bShow_nameB )
                 grfx.Text( "B", fntPointNames, 0, clrPointNames,
                     Auxi_Geometry.PointToPoint( this.lens_R.Point_B,
-                    this.lens_R.Angle - Math.PI / 2, shiftLetters ), TextBasis.CenterLeftBottom );
+                    this.lens_R.Angle - Math.PI / 2, shiftLetters ), TextBasis.M );
             if( bShow_nameM && Thickness > shiftLetters * 3 )
                 grfx.Text( "M", fntPointNames, 0, clrPointNames,
                     Auxi_Geometry.PointToPoint( this.Location,
-                    this.Angle - Math.PI / 2, shiftLetters ), TextBasis.CenterLeftBottom );
+                    this.Angle - Math.PI / 2, shiftLetters ), TextBasis.M );
             if( bShow_nameN )
                 grfx.Text( "N", fntPointNames, 0, clrPointNames,
                     Auxi_Geometry.PointToPoint( this.lens_L.Point_D,
-                    this.lens_R.Angle - Math.PI * 3 / 4, shiftLetters ), TextBasis.CenterLeftBottom );
+                    this.lens_R.Angle - Math.PI * 3 / 4, shiftLetters ), TextBasis.M );
             if( bShow_nameK )
                 grfx.Text( "K", fntPointNames, 0, clrPointNames,
                     Auxi_Geometry.PointToPoint( this.lens_R.Point_D,
-                    this.lens_R.Angle - Math.PI / 4, shiftLetters ), TextBasis.CenterLeftBottom );
+                    this.lens_R.Angle - Math.PI / 4, shiftLetters ), TextBasis.M );
         }
 
         /// <summary>Получает габаритный прямоугольник элемента</summary>
@@ -589,25 +589,25 @@ namespace GeometricOptics
             {
                 rc = RectangleF.Union( rc, Auxi_Geometry.RectangleAroundPoints(
                     Auxi_Geometry.TextGeometry( sz, 0, Auxi_Geometry.PointToPoint( lens_R.Point_A,
-                        lens_R.Angle + Math.PI / 2, shiftLetters ), TextBasis.CenterLeftBottom ) ) );
+                        lens_R.Angle + Math.PI / 2, shiftLetters ), TextBasis.M ) ) );
             }
             if( bShow_nameB )
             {
                 rc = RectangleF.Union( rc, Auxi_Geometry.RectangleAroundPoints(
                     Auxi_Geometry.TextGeometry( sz, 0, Auxi_Geometry.PointToPoint( lens_R.Point_B,
-                        lens_R.Angle - Math.PI / 2, shiftLetters ), TextBasis.CenterLeftBottom ) ) );
+                        lens_R.Angle - Math.PI / 2, shiftLetters ), TextBasis.M ) ) );
             }
             if( bShow_nameK )
             {
                 rc = RectangleF.Union( rc, Auxi_Geometry.RectangleAroundPoints(
                     Auxi_Geometry.TextGeometry( sz, 0, Auxi_Geometry.PointToPoint( lens_R.Point_D,
-                        lens_R.Angle - Math.PI / 4, shiftLetters ), TextBasis.CenterLeftBottom ) ) );
+                        lens_R.Angle - Math.PI / 4, shiftLetters ), TextBasis.M ) ) );
             }
             if( bShow_nameN )
             {
                 rc = RectangleF.Union( rc, Auxi_Geometry.RectangleAroundPoints(
                     Auxi_Geometry.TextGeometry( sz, 0, Auxi_Geometry.PointToPoint( lens_L.Point_D,
-                        lens_R.Angle - Math.PI * 3 / 4, shiftLetters ), TextBasis.CenterLeftBottom ) ) );
+                        lens_R.Angle - Math.PI * 3 / 4, shiftLetters ), TextBasis.M ) ) );
             }
 
             if( bShow_AxisBetweenCenters )

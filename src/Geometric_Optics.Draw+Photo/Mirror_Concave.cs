@@ -451,25 +451,25 @@ namespace GeometricOptics
 
     // Point Names
     if ( bShow_nameA ) grfx.Text( "A", fntPointNames, 0, clrPointNames,
-      ptA.PointToPoint( ptC.Angle( ptA ) + Math.PI / 2, shiftLetters ), TextBasis.Middle
+      ptA.PointToPoint( ptC.Angle( ptA ) + Math.PI / 2, shiftLetters ), TextBasis.M
     );
     if ( bShow_nameB ) grfx.Text( "B", fntPointNames, 0, clrPointNames,  
-      ptB.PointToPoint( ptC.Angle( ptB ) - Math.PI / 2, shiftLetters ), TextBasis.Middle
+      ptB.PointToPoint( ptC.Angle( ptB ) - Math.PI / 2, shiftLetters ), TextBasis.M
     );
     if ( bShow_nameC ) grfx.Text( "C", fntPointNames, 0, clrPointNames, 
-      ptC.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.Middle );
+      ptC.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.M );
     if ( bShow_nameE ) grfx.Text( "E", fntPointNames, 0, clrPointNames, 
-      ptE.PointToPoint( m_angle, shiftLetters ), TextBasis.Middle );
+      ptE.PointToPoint( m_angle, shiftLetters ), TextBasis.M );
     if ( bShow_nameF ) grfx.Text( "F", fntPointNames, 0, clrPointNames, 
-      ptF.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.Middle );
+      ptF.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.M );
     if ( bShow_nameG ) grfx.Text( "G", fntPointNames, 0, clrPointNames, 
-      ptG.PointToPoint( m_angle, shiftLetters ), TextBasis.Middle );
+      ptG.PointToPoint( m_angle, shiftLetters ), TextBasis.M );
     if ( bShow_nameH ) grfx.Text( "H", fntPointNames, 0, clrPointNames, 
-      ptH.PointToPoint( m_angle + 3 * Math.PI / 4, shiftLetters ), TextBasis.Middle );
+      ptH.PointToPoint( m_angle + 3 * Math.PI / 4, shiftLetters ), TextBasis.M );
     if ( bShow_nameM ) grfx.Text( "M", fntPointNames, 0, clrPointNames, 
-      ptM.PointToPoint( m_angle - 3 * Math.PI / 4, shiftLetters ), TextBasis.Middle );
+      ptM.PointToPoint( m_angle - 3 * Math.PI / 4, shiftLetters ), TextBasis.M );
     if ( bShow_nameN ) grfx.Text( "N", fntPointNames, 0, clrPointNames, 
-      ptN.PointToPoint( m_angle - Math.PI / 4, shiftLetters ), TextBasis.Middle );
+      ptN.PointToPoint( m_angle - Math.PI / 4, shiftLetters ), TextBasis.M );
 
     // Lines to ends
     if ( bShow_LinesToEnds ) 
@@ -495,39 +495,39 @@ namespace GeometricOptics
 
     if ( bShow_nameA ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
       Auxi_Geometry.TextGeometry( sz, 0, 
-      ptA.PointToPoint( ptC.Angle( ptA ) + Math.PI / 2, shiftLetters ), TextBasis.Middle ) 
+      ptA.PointToPoint( ptC.Angle( ptA ) + Math.PI / 2, shiftLetters ), TextBasis.M ) 
      ) );
     if ( bShow_nameB ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptB.PointToPoint( ptC.Angle( ptB ) - Math.PI / 2, shiftLetters ), TextBasis.Middle ) 
+      ptB.PointToPoint( ptC.Angle( ptB ) - Math.PI / 2, shiftLetters ), TextBasis.M ) 
     ) );
     if ( bShow_nameC ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptC.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.Middle )  
+      ptC.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.M )  
      ) );
     if ( bShow_nameE ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptE.PointToPoint( m_angle, shiftLetters ), TextBasis.Middle ) 
+      ptE.PointToPoint( m_angle, shiftLetters ), TextBasis.M ) 
      ) );
     if ( bShow_nameF ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptF.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.Middle ) 
+      ptF.PointToPoint( m_angle - Math.PI / 2, shiftLetters ), TextBasis.M ) 
      ) );
     if ( bShow_nameG ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptG.PointToPoint( m_angle, shiftLetters ), TextBasis.Middle ) 
+      ptG.PointToPoint( m_angle, shiftLetters ), TextBasis.M ) 
      ) );
     if ( bShow_nameH ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptH.PointToPoint( m_angle + 3 * Math.PI / 4, shiftLetters ), TextBasis.Middle ) 
+      ptH.PointToPoint( m_angle + 3 * Math.PI / 4, shiftLetters ), TextBasis.M ) 
      ) );
     if ( bShow_nameM ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptM.PointToPoint( m_angle - 3 * Math.PI / 4, shiftLetters ), TextBasis.Middle )  
+      ptM.PointToPoint( m_angle - 3 * Math.PI / 4, shiftLetters ), TextBasis.M )  
      ) );
     if ( bShow_nameN ) rect = RectangleF.Union( rect, Auxi_Geometry.RectangleAroundPoints(
      Auxi_Geometry.TextGeometry( sz, 0, 
-      ptN.PointToPoint( m_angle - Math.PI / 4, shiftLetters ), TextBasis.Middle )  
+      ptN.PointToPoint( m_angle - Math.PI / 4, shiftLetters ), TextBasis.M )  
      ) );
     return rect;
    }

@@ -368,7 +368,7 @@ public class Form_Refraction : Form
 		     new RectangleF( ptLT.X, ptLT.Y, 300, 200),
 		     strHeader, fntSelected,
 		     strItems, fntSelected);
-		listParams.MaximumHeightLimit= ListMaxHeight._1;
+		listParams.MaximumHeightLimit= ListMaxHeight.None;
 		listParams.OptimalHeight();
 		listParams.OptimalWidth();
 
@@ -540,7 +540,7 @@ public class Form_Refraction : Form
 		      rbie= m_border.Interaction( flash_light.RaySource,
 		      flash_light.Angle, rayLength);
 
-		if ( rbie.InteractionType == InteractionType.NoInteraction) {
+		if ( rbie.InteractionType == InteractionType.NoContact) {
 			ptsRay.Add( Auxi_Geometry.PointToPoint(
 			     flash_light.RaySource, flash_light.Angle, rayLength) );
 		} else {

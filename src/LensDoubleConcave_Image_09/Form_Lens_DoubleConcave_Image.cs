@@ -107,7 +107,7 @@ namespace GeometricOptics
 
          ListLens_InfoUpdate();
 
-         this.listLens.MaximumHeightLimit = MoveGraphLibrary.ListMaxHeight.NoAboveList;
+         this.listLens.MaximumHeightLimit = MoveGraphLibrary.ListMaxHeight.None;
          this.listLens.OptimalHeight();
          this.listLens.OptimalWidth();
          this.listLens.ShowVerGrid = true;
@@ -145,7 +145,7 @@ namespace GeometricOptics
          this.listRays = new MoveGraphLibrary.ListView_GR(this, this.mover, new RectangleF(ptLT.X, ptLT.Y, 300, 200),
             arrTitles, fntTitle, arrSubitems, this.fntSelected, -1);
 
-         this.listRays.MaximumHeightLimit = MoveGraphLibrary.ListMaxHeight.NoAboveList;
+         this.listRays.MaximumHeightLimit = MoveGraphLibrary.ListMaxHeight.None;
          this.listRays.OptimalHeight();
          this.listRays.OptimalWidth();
          this.listRays.Width = this.listRays.ColumnsSumWidth + 16;
@@ -220,7 +220,7 @@ namespace GeometricOptics
       {
          MoveGraphLibrary.Auxi_Drawing.FillCircle(grfx, pt, 3, clrFocus);
          MoveGraphLibrary.Auxi_Drawing.Text(grfx, str, fntSelected, 0, clrFocus,
-            new PointF(pt.X, pt.Y + 4), MoveGraphLibrary.TextBasis.CentreUp);
+            new PointF(pt.X, pt.Y + 4), MoveGraphLibrary.TextBasis.N);
       }
       void DrawRay(Graphics grfx, List<PointF> pts, string strName)
       {
@@ -243,7 +243,7 @@ namespace GeometricOptics
                   MoveGraphLibrary.Auxi_Geometry.Angle(pts[1], pts[0]), lenMin);
 
                MoveGraphLibrary.Auxi_Drawing.Text(grfx, strName, fntSelected, 0, penRay.Color,
-                  ptText, MoveGraphLibrary.TextBasis.RightDown);
+                  ptText, MoveGraphLibrary.TextBasis.S);
             }
 
             if(this.bShowArrowsOnRays && MoveGraphLibrary.Auxi_Geometry.Distance(pts[0], pts[1]) > 2 * lenMin)
@@ -511,9 +511,9 @@ namespace GeometricOptics
          }
 
          // Left-up segment.
-         PointF pt;
+         PointF pt = PointF.Empty;
          double dist;
-         if(MoveGraphLibrary.Auxi_Geometry.Crossing_Segments(ptSource, ptEnd, lens.Point_A, lens.Point_D, out pt))
+         if(MoveGraphLibrary.Auxi_Geometry.Crossing_Segments(ptSource, ptEnd, lens.Point_A, lens.Point_D, ref pt))
          {
             dist = MoveGraphLibrary.Auxi_Geometry.Distance(ptSource, pt);
             if(dist > 1) // Avoiding the previous crossing.
@@ -523,7 +523,7 @@ namespace GeometricOptics
          }
 
          // Left-down segment.
-         if(MoveGraphLibrary.Auxi_Geometry.Crossing_Segments(ptSource, ptEnd, lens.Point_B, lens.Point_E, out pt))
+         if(MoveGraphLibrary.Auxi_Geometry.Crossing_Segments(ptSource, ptEnd, lens.Point_B, lens.Point_E, ref pt))
          {
             dist = MoveGraphLibrary.Auxi_Geometry.Distance(ptSource, pt);
             if(dist > 1) // Avoiding the previous crossing.

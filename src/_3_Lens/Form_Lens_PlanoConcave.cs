@@ -173,7 +173,7 @@ namespace GeometricOptics {
                 items, fnt, subs, fntSelected);  // шрифт столбца заголовков
 
             ListLens_InfoUpdate();
-            listLens.MaximumHeightLimit = ListMaxHeight.OneWindow;
+            listLens.MaximumHeightLimit = ListMaxHeight.None;
             listLens.OptimalHeight();           // корректировка искомой высоты
             listLens.OptimalWidth();            // корректировка искомой ширины
             listLens.ShowVerGrid = true;
@@ -437,7 +437,7 @@ namespace GeometricOptics {
                     m_lens.RadiusCurvature,
                     Auxi_Convert.RadianToDegree(m_lens.AngleCenterToA),
                     Auxi_Convert.RadianToDegree(-2 * m_lens.AlphaAngle),
-                    ref nInt, ref pt1, ref ptT);
+                    out nInt, out pt1, out ptT);
                 if(nInt > 0) {
                     pLens = pt1;
                     leng[0] = Auxi_Geometry.Distance(ptSrc, pLens);

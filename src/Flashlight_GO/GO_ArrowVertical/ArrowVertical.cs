@@ -337,7 +337,7 @@ namespace GeometricOptics
 				new CoverNode(1, Points_ArrowHead, Cursors.SizeWE),
 				new CoverNode(2, Points_Leg, Cursors.SizeWE) });
 
-			if (TransparentForMover) cover.SetBehaviour(Behaviour.ActivateOrDrag);
+			if (TransparentForMover) cover.SetBehaviour(Behaviour.Transparent);
 		}
 		
 		/// <summary>

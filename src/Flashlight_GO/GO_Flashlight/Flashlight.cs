@@ -299,8 +299,8 @@ namespace GeometricOptics
 		public bool Contains(PointF pt)
 		{
 			bool bContained = false;
-			if(Auxi_Geometry.Point_InsideConvexPolygon(pt, Border_Handle) ||
-				Auxi_Geometry.Point_InsideConvexPolygon(pt, Border_WidePart))
+			if(Auxi_Geometry.PointInsideConvexPolygon(pt, Border_Handle) ||
+				Auxi_Geometry.PointInsideConvexPolygon(pt, Border_WidePart))
 			{
 				bContained = true;
 			}
@@ -412,7 +412,7 @@ namespace GeometricOptics
 				new CoverNode(1, Border_WidePart)});
 
 			if (!this.Movable) cover.SetCursor(System.Windows.Forms.Cursors.NoMove2D);
-			if (this.TransparentForMover) cover.SetBehaviour(Behaviour.ActivateOrDrag);
+			if (this.TransparentForMover) cover.SetBehaviour(Behaviour.Transparent);
 		}
         
         /// <summary>

@@ -150,7 +150,7 @@ namespace GeometricOptics {
 
 			ListLens_InfoUpdate();
 
-			listLens.MaximumHeightLimit = ListMaxHeight.BySubItems;
+			listLens.MaximumHeightLimit = ListMaxHeight.None;
 			listLens.OptimalHeight();
 			listLens.OptimalWidth();
 			listLens.Width = listLens.ColumnsSumWidth + 20;
@@ -189,7 +189,7 @@ namespace GeometricOptics {
 
 			listRays = new ListView_GR( this, this.mover,
 				new RectangleF( ptLT.X, ptLT.Y, 300, 200 ), strArrHead, fnt, strArrBody, fntSelected, -1 );
-			listRays.MaximumHeightLimit = ListMaxHeight.BySubItems;
+			listRays.MaximumHeightLimit = ListMaxHeight.None;
 			listRays.OptimalHeight();
 			listRays.OptimalWidth();
 			listRays.Width = listRays.ColumnsSumWidth + 16;

@@ -141,7 +141,7 @@ namespace GeometricOptics
             //
             listMirror = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 300f, 200f),
                                                      colHdr, fntList, txtItems, fntSelected);
-            listMirror.MaximumHeightLimit = ListMaxHeight.Unavailable;
+            listMirror.MaximumHeightLimit = ListMaxHeight.None;
             listMirror.OptimalHeight(); 
             listMirror.OptimalWidth();
             listMirror.Width = listMirror.ColumnsSumWidth + 20f;
@@ -172,7 +172,7 @@ namespace GeometricOptics
             //
             listRays = new ListView_GR(this, mover, new RectangleF(ptLT.X, ptLT.Y, 300f, 200f),
                                                      colHdr, fntList, txtItems, fntSelected);
-            listRays.MaximumHeightLimit = ListMaxHeight.Unavailable;
+            listRays.MaximumHeightLimit = ListMaxHeight.None;
             listRays.OptimalHeight();
             listRays.OptimalWidth();
             listRays.Width = listRays.ColumnsSumWidth + 16f;
@@ -242,7 +242,7 @@ namespace GeometricOptics
                 //
                 float deltaForName = 30;
                 PointF ptName = MoveGraphLibrary.Auxi_Geometry.PointToPoint(pts[1], MoveGraphLibrary.Auxi_Geometry.Angle(pts[1], pts[0]), deltaForName);
-                MoveGraphLibrary.Auxi_Drawing.Text(grfx, strName, fntSelected, 0, penRay.Color, ptName, TextBasis.BasePointAround);
+                MoveGraphLibrary.Auxi_Drawing.Text(grfx, strName, fntSelected, 0, penRay.Color, ptName, TextBasis.M);
                 //
                 if(bShowArrowsOnRays && MoveGraphLibrary.Auxi_Geometry.Distance(pts[0], pts[1]) > 2 * deltaForName)
                 {

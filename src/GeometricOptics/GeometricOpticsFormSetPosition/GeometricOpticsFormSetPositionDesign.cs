@@ -288,7 +288,7 @@ namespace GeometricOptics
 			textboxX.Location = new Point( 20, 20 ) ;
 			ccX = new Control_FreeComment(
 							this, mover, textboxX,
-							Side.Top, SideAlignment.Begin, 4,
+							Side.Top, SideAlignment.Left, 4,
 							strComment, fntSelected, Color.Blue ) ;
 			ccX.Control.Text = ptNew.X.ToString( strFormat ) ;
 
@@ -296,7 +296,7 @@ namespace GeometricOptics
 				ccX.RectAround.Right + 2*SP.Hor_betweenFrames, textboxX.Top ) ) ;
 			ccY = new Control_FreeComment(
 							this, mover, textboxY,
-							Side.Top, SideAlignment.Begin, 4,
+							Side.Top, SideAlignment.Left, 4,
 							strPar, fntSelected, Color.Blue ) ;
 			ccY.Control.Text = ptNew.Y.ToString( strFormat ) ;
 

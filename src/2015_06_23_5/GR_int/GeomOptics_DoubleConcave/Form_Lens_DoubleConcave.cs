@@ -171,7 +171,7 @@ System.Drawing.Drawing2D.DashStyle.Dash;
                         listValues,
                         fntSelected);
             ListLens_InfoUpdate();
-            listLens.MaximumHeightLimit = ListMaxHeight.NotLimited;
+            listLens.MaximumHeightLimit = ListMaxHeight.None;
             listLens.OptimalHeight();
             listLens.OptimalWidth();
             listLens.ShowVerGrid = true;
@@ -225,7 +225,7 @@ System.Drawing.Drawing2D.DashStyle.Dash;
                             fntList,
                             strItems,
                             fntSelected);
-            listRays.MaximumHeightLimit = ListMaxHeight.NotLimited;
+            listRays.MaximumHeightLimit = ListMaxHeight.None;
             listRays.OptimalHeight();
             listRays.OptimalWidth();
             listRays.ShowVerGrid = true;
@@ -317,7 +317,7 @@ System.Drawing.Drawing2D.DashStyle.Dash;
                         0,                      //Angle.
                         Color.Green,            //Color.
                         new PointF(focusPointX, lensY + 4), //Basis point.
-                        TextBasis.UpperCenter); //Method of writing in relation to 'basisPoint'.
+                        TextBasis.N); //Method of writing in relation to 'basisPoint'.
 
 
             listLens.Draw(g);
@@ -539,7 +539,7 @@ System.Drawing.Drawing2D.DashStyle.Dash;
             }
 
             listRays.RenewText(listStr.ToArray());
-            listRays.MaximumHeightLimit = ListMaxHeight.NotLimited;
+            listRays.MaximumHeightLimit = ListMaxHeight.None;
         }
 
         public List<PointF> RayRoute(PointF ptSource, double angleSource)

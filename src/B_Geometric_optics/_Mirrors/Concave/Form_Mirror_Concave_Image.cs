@@ -384,7 +384,7 @@ namespace GeometricOptics {
 			Font fnt = Auxi_Common.FontZoomed(fntSelected, 1.2);
 			listMirror = new ListView_GR(this, mover, new RectangleF(
 				ptLT.X, ptLT.Y, 300, 200), astrColName, fnt, astrInfo, fntSelected, -1);
-			listMirror.MaximumHeightLimit = ListMaxHeight.Rows;
+			listMirror.MaximumHeightLimit = ListMaxHeight.None;
 			listMirror.OptimalHeight();
 			listMirror.OptimalWidth();
 			listMirror.Width = listMirror.ColumnsSumWidth + 20;
@@ -415,7 +415,7 @@ namespace GeometricOptics {
 			Font fnt = Auxi_Common.FontZoomed(fntSelected, 1.2);
 			listRays = new ListView_GR(this, mover, new RectangleF(
 				ptLT.X, ptLT.Y, 300, 200), astrColName, fnt, astrInfo, fntSelected, -1);
-			listRays.MaximumHeightLimit = ListMaxHeight.Rows;
+			listRays.MaximumHeightLimit = ListMaxHeight.None;
 			listRays.OptimalHeight();
 			listRays.OptimalWidth();
 			listRays.Width = listRays.ColumnsSumWidth + 16;
@@ -482,7 +482,7 @@ namespace GeometricOptics {
 					ArrowOnRay(grfx, pts[0], pts[1], 0.5);
 				}
 				Auxi_Drawing.Text(grfx, strName, fntSelected, 0, penRay.Color,
-					ptText, TextBasis.Center);
+					ptText, TextBasis.M);
 				PointF ptFocal = mirror.FocalPoint;
 				if(ptFocal.X < arrow.Location.X) {
 					grfx.DrawLine(penRayImaginable, pts[1], ptFarRight);

@@ -343,7 +343,7 @@ namespace GeometricOptics
             yUp = ptLT.Y + 30;
 
             double coeff = (mirrorSrc.Thickness - minThickness) / (maxThickness - minThickness);
-            trackbar = new Trackbar_GR(this, mover, Side.N,
+            trackbar = new Trackbar_GR(this, mover, Side.Top,
                         new PointF(xLeft, yUp), 120, coeff);
 
             trackbar.TicksNumber = 5;

@@ -156,7 +156,7 @@ namespace GeometricOptics
 			listParams.Width=listParams.ColumnsSumWidth+16;
 			listParams.ShowVerGrid=true;
 			listParams.UnderlinedItems=new int[]{3,6};
-			listParams.SetComment(Side.Bottom,SideAlignment.Far,4,
+			listParams.SetComment(Side.Bottom,SideAlignment.Right,4,
 				"All angles are in degrees",fntSelected,0,ForeColor);
 		}
 

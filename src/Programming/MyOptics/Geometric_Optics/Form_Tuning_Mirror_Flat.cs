@@ -217,7 +217,7 @@ namespace GeometricOptics {
 
       // Actual cells content drawing
       for (int i = 0; i < iMaxIndex; i++) {
-        Drawing.Text(grfx, this.strNames[i], this.fntLettersInCells, 0, this.clrLettersInCells, Geometry.Middle(this.cellsPointNames.CellArea(i)), TextBasis.MiddleMiddle);
+        Drawing.Text(grfx, this.strNames[i], this.fntLettersInCells, 0, this.clrLettersInCells, Geometry.Middle(this.cellsPointNames.CellArea(i)), TextBasis.M);
       }
     }
 

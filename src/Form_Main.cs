@@ -1,0 +1,40 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using MoveGraphLibrary;
+
+namespace GeometricOptics
+{
+    // The main window: one button per demo window, opening it
+    public class Form_Main : Form
+    {
+        // registry path prefix under which every window keeps its view (the forms append their names)
+        public static string strRegKey = Auxi_DLL_Internal.PathDefinedByExecutable ();
+
+        // the demo windows: the button's text and the window it opens
+        static Tuple<string, Func<Form>> [] demos = {
+        };
+
+        public Form_Main ()
+        {
+            Text = "Geometric optics";
+            FlowLayoutPanel panel = new FlowLayoutPanel ();
+            panel.Dock = DockStyle.Fill;
+            panel.FlowDirection = FlowDirection.TopDown;
+            panel.Padding = new Padding (12);
+            foreach (Tuple<string, Func<Form>> demo in demos)
+            {
+                Button btn = new Button ();
+                btn.Text = demo.Item1;
+                btn.Size = new Size (320, 28);
+                Func<Form> create = demo.Item2;
+                btn.Click += delegate { create ().Show (); };
+                panel.Controls.Add (btn);
+            }
+            Controls.Add (panel);
+            ClientSize = new Size (360, Math.Max (120, 24 + demos.Length * 34));
+            StartPosition = FormStartPosition.CenterScreen;
+        }
+    }
+}

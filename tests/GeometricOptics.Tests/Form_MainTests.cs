@@ -1,0 +1,32 @@
+using System.Linq;
+using System.Windows.Forms;
+using GeometricOptics;
+using Xunit;
+
+namespace GeometricOptics.Tests
+{
+    public class Form_MainTests
+    {
+        [Fact]
+        public void EveryButtonOpensItsWindow ()
+        {
+            string [] windows = {
+            };
+            using (Form_Main main = new Form_Main ())
+            {
+                main.Show ();
+                Button [] buttons = main.Controls [0].Controls.OfType<Button> ().ToArray ();
+                Assert.Equal (windows, buttons.Select (btn => btn.Text));
+                foreach (Button btn in buttons)
+                {
+                    int nOpen = Application.OpenForms.Count;
+                    btn.PerformClick ();
+                    Assert.Equal (nOpen + 1, Application.OpenForms.Count);
+                    Form opened = Application.OpenForms [nOpen];
+                    Assert.True (opened.Visible);
+                    opened.Close ();
+                }
+            }
+        }
+    }
+}
