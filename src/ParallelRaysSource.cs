@@ -225,10 +225,8 @@ namespace GeometricOptics
 		/// Move the cursor to a certain position
 		/// </summary>
 		/// <param name="pt">The point to which is moved</param>
-		/// <param name="ptMouse">The current position of mouse (Mono sends a mouse move even for a warp to the same point)</param>
-		private void AdjustCursorPosition(PointF pt, Point ptMouse)
+		private void AdjustCursorPosition(PointF pt)
 		{
-			if (System.Drawing.Point.Round(pt) == ptMouse) return;
 			m_supervisor.MouseTraced = false;
 			System.Windows.Forms.Cursor.Position = m_form.PointToScreen(System.Drawing.Point.Round(pt));
 			m_supervisor.MouseTraced = true;
@@ -266,7 +264,7 @@ namespace GeometricOptics
 				double angle = Auxi_Geometry.Angle(ptOther, ptPressed);
 				ptEndIn = Auxi_Geometry.PointToPoint(ptOther, angle, MinimumLengthByRays(nRays));
 				ptEndOut = Auxi_Geometry.PointToPoint(ptOther, angle, 3000);
-				AdjustCursorPosition(ptPressed, ptMouse);
+				AdjustCursorPosition(ptPressed);
 			}
 			else if (catcher == MouseButtons.Right && bRotatable)
 			{
@@ -306,7 +304,7 @@ namespace GeometricOptics
 					ptPressed = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
 					if (iNode == 0) ptEnd1 = ptPressed;
 					else ptEnd2 = ptPressed;
-					AdjustCursorPosition(ptPressed, ptMouse);
+					AdjustCursorPosition(ptPressed);
 					bMoved = true;
 				}
 				else if (Movable)
@@ -314,7 +312,7 @@ namespace GeometricOptics
 					Move(dx, dy);
 					bMoved = true;
 				}
-				else AdjustCursorPosition(ptPressed, ptMouse);
+				else AdjustCursorPosition(ptPressed);
 			}
 			else if (catcher == MouseButtons.Right)
 			{
@@ -327,7 +325,7 @@ namespace GeometricOptics
 					ptEnd2 = Auxi_Geometry.PointToPoint(ptC, angle + Math.PI, half);
 					bMoved = true;
 				}
-				else AdjustCursorPosition(ptPressed, ptMouse);
+				else AdjustCursorPosition(ptPressed);
 			}
 
 			return bMoved;

@@ -89,6 +89,7 @@ namespace MoveGraphLibrary
             }
             int dx = pt.X - ptLast.X;
             int dy = pt.Y - ptLast.Y;
+            if (dx == 0 && dy == 0) return (true);      // the mouse event of an object's own cursor warp
             ptLast = pt;
             caught.MoveNode (iCaughtNode, dx, dy, pt, button);
             caught.DefineCover ();
