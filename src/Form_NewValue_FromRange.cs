@@ -426,6 +426,7 @@ namespace GeometricOptics
       this.menuOnControl.Name = "menuOnControl";
       this.menuOnControl.ShowImageMargin = false;
       this.menuOnControl.Size = new Size(111, 26);
+      this.menuOnControl.Opening += new CancelEventHandler(this.Opening_menuOnControl);
       // 
       // miFont_Control
       // 

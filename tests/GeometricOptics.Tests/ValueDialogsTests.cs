@@ -1,0 +1,130 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using GeometricOptics;
+using MoveGraphLibrary;
+using Xunit;
+
+namespace GeometricOptics.Tests
+{
+    // The dialogs that take a new value: Enter with a good value closes them with OK and NewValue; a value out of
+    // range or not a number is refused with a message box and the dialog stays; their layout is kept for the next time
+    public class ValueDialogsTests
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static object Field (Form form, string name)
+        {
+            return (form.GetType ().GetField (name, Private).GetValue (form));
+        }
+        // types the text into the dialog's text box and presses Enter there; the caption of the message box that it
+        // showed (closed at once by a timer), or null if none
+        static string Enter (Form form, string text)
+        {
+            TextBox textbox = (TextBox) Field (form, form is Form_Set_Value ? "textboxValue" : "textboxNewValue");
+            textbox.Text = text;
+            string caption = null;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form frm in Application.OpenForms)
+                    if (frm != form && frm.Modal) { caption = frm.Text; frm.Close (); timer.Stop (); break; }
+            };
+            timer.Start ();
+            string handler = form is Form_Set_Value ? "KeyPress_textboxValue" : "KeyPress_textboxNewValue";
+            form.GetType ().GetMethod (handler, Private).Invoke (form, new object [] { textbox, new KeyPressEventArgs ('\r') });
+            timer.Stop ();
+            return (caption);
+        }
+
+        [Theory]
+        [InlineData (0, "200", "-45.5", -45.5)]
+        [InlineData (1, "950", "100", 100.0)]
+        [InlineData (2, "49.9", "1e4", 1e4)]
+        public void WrongValuesAreRefusedAGoodOneCloses (int iDialog, string outOfRange, string good, double expected)
+        {
+            Func<Form> [] dialogs = {
+                () => new Form_Set_Value ("Set angle (degrees)", 10, -180, 180, "F3", "From [-180, 180] range", Point.Empty),
+                () => new Form_NewValue_FromRange (400, "Set radius", 100, 900, "F2", Point.Empty),
+                () => new Form_NewValue_NotLessThan (300, "Set diameter", 50, "F2", Point.Empty) };
+            using (Form form = dialogs [iDialog] ())
+            {
+                form.Show ();
+                Assert.Equal ("Wrong value", Enter (form, outOfRange));
+                Assert.Equal ("New value", Enter (form, "abc"));          // the message names the value that is not a number
+                Assert.Equal (DialogResult.None, form.DialogResult);
+                Assert.Null (Enter (form, good));
+                Assert.Equal (DialogResult.OK, form.DialogResult);
+                Assert.Equal (expected, (double) form.GetType ().GetProperty ("NewValue").GetValue (form));
+            }
+        }
+
+        static void Mouse (Form form, string handler, MouseButtons button, Point pt)
+        {
+            typeof (Control).GetMethod (handler, Private).Invoke (form, new object [] { new MouseEventArgs (button, 1, pt.X, pt.Y, 0) });
+        }
+        static void Drag (Form form, Point ptFrom, Point ptTo)
+        {
+            Mouse (form, "OnMouseDown", MouseButtons.Left, ptFrom);
+            Mouse (form, "OnMouseMove", MouseButtons.Left, ptTo);
+            Mouse (form, "OnMouseUp", MouseButtons.Left, ptTo);
+        }
+
+        // the text box dragged by its frame takes its comment along; the comment is dragged on its own; both are where
+        // they were left when the dialog opens again (it saves and restores under the same key)
+        [Theory]
+        [InlineData ("Form_NewValue_FromRange")]
+        [InlineData ("Form_NewValue_NotLessThan")]
+        public void TheMovedTextBoxAndCommentAreKept (string name)
+        {
+            Func<Form> create = () => name == "Form_NewValue_FromRange"
+                                      ? (Form) new Form_NewValue_FromRange (400, "Set radius", 100, 900, "F2", Point.Empty)
+                                      : new Form_NewValue_NotLessThan (300, "Set diameter", 50, "F2", Point.Empty);
+            Registry.CurrentUser.DeleteSubKeyTree (Form_Main.strRegKey + name, false);
+            Point ptBox;
+            PointF ptComment;
+            using (Form form = create ())
+            {
+                form.Show ();
+                Control_FreeComment cc = (Control_FreeComment) Field (form, "ccNewValue");
+                Point ptBox0 = cc.Control.Location;
+                PointF ptComment0 = cc.Comment.Location;
+                Point ptFrame = new Point (ptBox0.X - 2, ptBox0.Y + 5);
+                Drag (form, ptFrame, ptFrame + new Size (30, 40));
+                Assert.Equal (ptBox0 + new Size (30, 40), cc.Control.Location);
+                Assert.Equal (new PointF (ptComment0.X + 30, ptComment0.Y + 40), cc.Comment.Location);
+                Point ptCmnt = Point.Round (cc.Comment.Location);
+                Drag (form, ptCmnt, ptCmnt + new Size (10, 50));
+                Assert.Equal (ptBox0 + new Size (30, 40), cc.Control.Location);
+                ptBox = cc.Control.Location;
+                ptComment = cc.Comment.Location;
+                form.Close ();
+            }
+            using (Form form = create ())
+            {
+                form.Show ();
+                Control_FreeComment cc = (Control_FreeComment) Field (form, "ccNewValue");
+                Assert.Equal (ptBox, cc.Control.Location);
+                Assert.Equal (ptComment, cc.Comment.Location);
+            }
+        }
+
+        // the text box's own menu closes the information's tuning window, as any other menu of the dialog does
+        [Fact]
+        public void FromRange_TextBoxMenuClosesTheTuningWindow ()
+        {
+            using (Form form = new Form_NewValue_FromRange (400, "Set radius", 100, 900, "F2", Point.Empty))
+            {
+                form.Show ();
+                ((ToolStripMenuItem) Field (form, "miModify_Info")).PerformClick ();
+                Assert.Single (form.OwnedForms);
+                ContextMenuStrip menu = (ContextMenuStrip) Field (form, "menuOnControl");
+                menu.Show (form, Point.Empty);
+                menu.Close ();
+                Assert.Empty (form.OwnedForms);
+            }
+        }
+    }
+}
