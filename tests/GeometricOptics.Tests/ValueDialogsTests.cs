@@ -19,12 +19,9 @@ namespace GeometricOptics.Tests
         {
             return (form.GetType ().GetField (name, Private).GetValue (form));
         }
-        // types the text into the dialog's text box and presses Enter there; the caption of the message box that it
-        // showed (closed at once by a timer), or null if none
-        static string Enter (Form form, string text)
+        // the caption of the message box that the action showed (closed at once by a timer), or null if none
+        static string MessageShown (Form form, Action action)
         {
-            TextBox textbox = (TextBox) Field (form, form is Form_Set_Value ? "textboxValue" : "textboxNewValue");
-            textbox.Text = text;
             string caption = null;
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
@@ -33,10 +30,17 @@ namespace GeometricOptics.Tests
                     if (frm != form && frm.Modal) { caption = frm.Text; frm.Close (); timer.Stop (); break; }
             };
             timer.Start ();
-            string handler = form is Form_Set_Value ? "KeyPress_textboxValue" : "KeyPress_textboxNewValue";
-            form.GetType ().GetMethod (handler, Private).Invoke (form, new object [] { textbox, new KeyPressEventArgs ('\r') });
+            action ();
             timer.Stop ();
             return (caption);
+        }
+        // types the text into the dialog's text box and presses Enter there
+        static string Enter (Form form, string text)
+        {
+            TextBox textbox = (TextBox) Field (form, form is Form_Set_Value ? "textboxValue" : "textboxNewValue");
+            textbox.Text = text;
+            string handler = form is Form_Set_Value ? "KeyPress_textboxValue" : "KeyPress_textboxNewValue";
+            return (MessageShown (form, () => form.GetType ().GetMethod (handler, Private).Invoke (form, new object [] { textbox, new KeyPressEventArgs ('\r') })));
         }
 
         [Theory]
@@ -70,6 +74,24 @@ namespace GeometricOptics.Tests
             Mouse (form, "OnMouseDown", MouseButtons.Left, ptFrom);
             Mouse (form, "OnMouseMove", MouseButtons.Left, ptTo);
             Mouse (form, "OnMouseUp", MouseButtons.Left, ptTo);
+        }
+
+        [Fact]
+        public void SetPosition_OkRefusesAPointOutsideTheRangesAndTakesOneInside ()
+        {
+            using (Form_Set_Position form = new Form_Set_Position (new PointF (200, 150), "Set position", 30, 800, 30, 600, "F2", Point.Empty))
+            {
+                form.Show ();
+                Point ptOK = Point.Round (Auxi_Geometry.Middle (((Button_Text) Field (form, "btnOK")).RectAround));
+                Action clickOK = () => { Mouse (form, "OnMouseDown", MouseButtons.Left, ptOK); Mouse (form, "OnMouseUp", MouseButtons.Left, ptOK); };
+                ((TextBox) Field (form, "textboxY")).Text = "700";
+                Assert.Equal ("Wrong Y value", MessageShown (form, clickOK));
+                Assert.Equal (DialogResult.None, form.DialogResult);
+                ((TextBox) Field (form, "textboxY")).Text = "45.5";
+                Assert.Null (MessageShown (form, clickOK));
+                Assert.Equal (DialogResult.OK, form.DialogResult);
+                Assert.Equal (new PointF (200, 45.5f), form.NewValue);
+            }
         }
 
         // the text box dragged by its frame takes its comment along; the comment is dragged on its own; both are where
