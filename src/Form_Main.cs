@@ -14,6 +14,8 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Convex meniscus lens", () => new Form_Lens_ConvexMeniscus ()),
+            Tuple.Create<string, Func<Form>> ("Planoconvex lens", () => new Form_Lens_PlanoConvex ()),
         };
 
         public Form_Main ()

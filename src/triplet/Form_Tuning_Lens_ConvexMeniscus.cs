@@ -1064,7 +1064,7 @@ namespace GeometricOptics
 				key = Registry.CurrentUser.CreateSubKey(strKeyName);
 				if (key == null) return;
 
-				string[] str = new string[1 + 2 * 2 + 1 * 2 + 3 * 2 + 3 * 2];
+				string[] str = new string[9];
 
 				str[0] = this.m_version.ToString();
 
@@ -1143,7 +1143,7 @@ namespace GeometricOptics
 
 				string[] str = (string[]) key.GetValue(nameMain);
 
-				if ((str == null) || (str.Length != 1 + 2 * 2 + 1 * 2 + 3 * 2 + 3 * 2)) return;
+				if ((str == null) || (str.Length != 9)) return;
 				if (Convert.ToInt32(str[0]) != this.m_version) return;
 
 				this.ClientSize = Auxi_Convert.ToSize(str, 1);

@@ -11,6 +11,8 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Convex meniscus lens",
+                "Planoconvex lens",
             };
             using (Form_Main main = new Form_Main ())
             {
