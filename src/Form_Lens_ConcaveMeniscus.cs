@@ -590,7 +590,7 @@ namespace GeometricOptics
       private void Click_miSetDiameter(object sender, EventArgs e)
       {
          double minV = Math.Max(Lens_ConcaveMeniscus.MinimumDiameter,
-                         m_lens.SagittaInner);
+                         2 * m_lens.SagittaInner);
          Form_NewValue_NotLessThan formN = new Form_NewValue_NotLessThan(m_lens.Diameter,
           "Set lens diameter", minV, "F2", this.PointToScreen(ptMouse_Up));
          if (formN.ShowDialog() == DialogResult.OK)

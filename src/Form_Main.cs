@@ -14,6 +14,8 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Planoconcave lens", () => new Form_Lens_PlanoConcave ()),
+            Tuple.Create<string, Func<Form>> ("Concave meniscus lens", () => new Form_Lens_ConcaveMeniscus ()),
         };
 
         public Form_Main ()

@@ -1075,7 +1075,7 @@ namespace GeometricOptics
 				{
 					double dblFromCenter = 
 						Auxi_Geometry.Angle (ptM, ptMouse);
-					m_angle = dblFromCenter - compensation;
+					Angle = dblFromCenter - compensation;
 					CalcMainPoints ();
 					bTraced = true;
 				}

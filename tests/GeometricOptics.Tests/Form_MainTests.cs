@@ -11,6 +11,8 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Planoconcave lens",
+                "Concave meniscus lens",
             };
             using (Form_Main main = new Form_Main ())
             {
