@@ -16,6 +16,8 @@ namespace GeometricOptics
         static Tuple<string, Func<Form>> [] demos = {
             Tuple.Create<string, Func<Form>> ("Convex meniscus lens", () => new Form_Lens_ConvexMeniscus ()),
             Tuple.Create<string, Func<Form>> ("Planoconvex lens", () => new Form_Lens_PlanoConvex ()),
+            Tuple.Create<string, Func<Form>> ("Planoconcave lens", () => new Form_Lens_PlanoConcave ()),
+            Tuple.Create<string, Func<Form>> ("Concave meniscus lens", () => new Form_Lens_ConcaveMeniscus ()),
         };
 
         public Form_Main ()

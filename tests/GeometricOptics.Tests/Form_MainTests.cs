@@ -13,6 +13,8 @@ namespace GeometricOptics.Tests
             string [] windows = {
                 "Convex meniscus lens",
                 "Planoconvex lens",
+                "Planoconcave lens",
+                "Concave meniscus lens",
             };
             using (Form_Main main = new Form_Main ())
             {
