@@ -942,7 +942,7 @@ namespace GeometricOptics
                     // if there is a refraction once again
                     if (result_2.InteractionType == InteractionType.Refraction)
                     {
-                        double reflection_angle = borders[1].Alpha_Reflection;
+                        double reflection_angle = borders[1].Angle_Reflection(outAngle);
                         ptRightEnd = Auxi_Geometry.PointToPoint(pt2, reflection_angle, distanceBig);
 
                         Auxi_Geometry.Crossing_LineCircle(pt2, ptRightEnd, ptDrop, radDrop, ref A1, ref A2);

@@ -14,6 +14,8 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Dispersion in droplet", () => new Form_Droplet_Dispersion ()),
+            Tuple.Create<string, Func<Form>> ("Rainbow explanation", () => new Form_RainbowExplanation ()),
         };
 
         public Form_Main ()

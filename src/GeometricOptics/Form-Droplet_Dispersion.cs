@@ -623,9 +623,8 @@ namespace GeometricOptics
             {
                 lstPts.Add(ptOutCircle);
 
-                // Labels to impact parameters
-                listRays.Subitem(0, jCol, "  ");
-                listRays.Subitem(1, jCol, "  ");
+                // Labels to impact parameters and angles
+                for (int i = 0; i < 6; i++) listRays.Subitem(i, jCol, "  ");
             }
             else
             {
@@ -681,7 +680,7 @@ namespace GeometricOptics
 
                         List<PointF> lstPtsInternal = new List<PointF>();
                         ptSource = pt2;
-                        runAngle = aobAll[1].Alpha_Reflection;
+                        runAngle = aobAll[1].Angle_Reflection(runAngle);
                         lstPtsInternal.Add(ptSource);
 
                         ptOutCircle = Auxi_Geometry.PointToPoint(ptSource, runAngle, rectDiag);

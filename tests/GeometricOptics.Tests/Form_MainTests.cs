@@ -11,6 +11,8 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Dispersion in droplet",
+                "Rainbow explanation",
             };
             using (Form_Main main = new Form_Main ())
             {
