@@ -18,6 +18,8 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Planoconvex lens", () => new Form_Lens_PlanoConvex ()),
             Tuple.Create<string, Func<Form>> ("Planoconcave lens", () => new Form_Lens_PlanoConcave ()),
             Tuple.Create<string, Func<Form>> ("Concave meniscus lens", () => new Form_Lens_ConcaveMeniscus ()),
+            Tuple.Create<string, Func<Form>> ("Dispersion in droplet", () => new Form_Droplet_Dispersion ()),
+            Tuple.Create<string, Func<Form>> ("Rainbow explanation", () => new Form_RainbowExplanation ()),
         };
 
         public Form_Main ()

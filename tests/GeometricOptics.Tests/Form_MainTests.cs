@@ -15,6 +15,8 @@ namespace GeometricOptics.Tests
                 "Planoconvex lens",
                 "Planoconcave lens",
                 "Concave meniscus lens",
+                "Dispersion in droplet",
+                "Rainbow explanation",
             };
             using (Form_Main main = new Form_Main ())
             {
