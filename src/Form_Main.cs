@@ -14,6 +14,9 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Concave mirror", () => new Form_Mirror_Concave ()),
+            Tuple.Create<string, Func<Form>> ("Image in concave mirror", () => new Form_Mirror_Concave_Image ()),
+            Tuple.Create<string, Func<Form>> ("Image in convex mirror", () => new Form_Mirror_Convex_Image ()),
         };
 
         public Form_Main ()

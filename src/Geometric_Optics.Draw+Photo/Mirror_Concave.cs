@@ -285,7 +285,7 @@ namespace GeometricOptics
   public bool Show_LinesToEnds { get{ return bShow_LinesToEnds; } set{ bShow_LinesToEnds = value; } }
   public bool Show_Chord  { get{ return bShow_Chord; } set{ bShow_Chord = value; } }
 
-  public bool SagittaDirectChange  { get{ return bSagittaDirectChange; } set{ bSagittaDirectChange = value; } }
+  public bool SagittaDirectChange  { get{ return bSagittaDirectChange; } set{ bSagittaDirectChange = value; DefineCover(); } }
 
    #endregion // Auxiliary Lines
 

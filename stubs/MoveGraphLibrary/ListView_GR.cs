@@ -245,6 +245,7 @@ namespace MoveGraphLibrary
             {
                 string [] strs = (string []) regkey.GetValue (nameMain + strAdd);
                 if (strs == null || strs.Length < 26) return (null);
+                for (int i = 0; i < strs.Length; i++) strs [i] = strs [i] ?? "";     // Mono's registry reads back blank texts as null
                 int nCols = Convert.ToInt32 (strs [23]), nRows = Convert.ToInt32 (strs [24]), nUnder = Convert.ToInt32 (strs [25]);
                 int k = 26;
                 if (nCols < 1 || strs.Length != k + 2 * nCols + nUnder + nRows * nCols) return (null);

@@ -11,6 +11,9 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Concave mirror",
+                "Image in concave mirror",
+                "Image in convex mirror",
             };
             using (Form_Main main = new Form_Main ())
             {

@@ -738,6 +738,7 @@ namespace GeometricOptics
                         ClientSize = MoveGraphLibrary.Auxi_Convert.ToSize(items, 1);
                         fntSelected = MoveGraphLibrary.Auxi_Convert.ToFont(items, 3);
                         penRay = MoveGraphLibrary.Auxi_Convert.ToPen(items, 6);
+                        brushArrows.Color = penRay.Color;
                         bShowArrowsOnRays = Convert.ToBoolean(items[12]);
                         penRayImaginable = MoveGraphLibrary.Auxi_Convert.ToPen(items, 13);
                         // 

@@ -453,7 +453,7 @@ namespace GeometricOptics
         public bool SagittaDirectChange
         {
             get { return bSagittaDirectChange; }
-            set { bSagittaDirectChange = value; }
+            set { bSagittaDirectChange = value; DefineCover(); }
         }//---SagittaDirectChange
 
         //Отметки--------------------------------------------------------------------

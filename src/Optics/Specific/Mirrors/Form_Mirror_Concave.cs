@@ -436,7 +436,8 @@ namespace GeometricOptics
 			{
 				pfCross=(pfCross1.X>pfCross2.X)? pfCross1: pfCross2;
 				if(ptLeftEnd.Y<pfCross.Y && pfCross.Y<ptRightEnd.Y
-					&& ptLeftEnd.X<pfCross.X)
+					&& ptLeftEnd.X<pfCross.X
+					&& Math.Cos(Auxi_Geometry.Angle(ptSource,pfCross)-dblDirection)>0)
 				{
 					ptsRay.Add(ptSource);
 					ptsRay.Add(pfCross);

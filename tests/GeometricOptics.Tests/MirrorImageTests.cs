@@ -1,0 +1,37 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using GeometricOptics;
+using Xunit;
+
+namespace GeometricOptics.Tests
+{
+    // 1/d + 1/d' = 2/R (R < 0 for the convex mirror); the ray to the pole and the ray along the radius cross
+    // exactly there, so their crossing is the one marked nearest to the ideal image
+    public class MirrorImageTests
+    {
+        [Theory]
+        [InlineData (typeof (Form_Mirror_Concave_Image), "arrow", "ptCross_24", 6, 1)]
+        [InlineData (typeof (Form_Mirror_Convex_Image), "arrowObject", "ptCross_23", 4, -1)]
+        public void IdealImageIsWhereTheRaysToThePoleAndAlongTheRadiusCross (Type type, string nameArrow, string nameCross, int iRow, int sign)
+        {
+            using (Form form = MirrorWindow.Open (type))
+            {
+                object mirror = MirrorWindow.Field (form, "mirror");
+                ArrowVertical arrow = (ArrowVertical) MirrorWindow.Field (form, nameArrow);
+                PointF ptM = (PointF) MirrorWindow.Prop (mirror, "Point_M");
+                PointF ptLeg = new PointF (arrow.Location.X, ptM.Y - 20);
+                MirrorWindow.Drag (form, ptLeg, new PointF (ptLeg.X + 100, ptLeg.Y));     // the arrow moves along the axis
+                double d = ptM.X - arrow.Location.X, h = ptM.Y - arrow.Location.Y;
+                Assert.InRange (d, ptM.X - ptLeg.X - 101, ptM.X - ptLeg.X - 99);
+                double R = sign * (double) MirrorWindow.Prop (mirror, "RadiusCurvature");
+                double dImage = 1 / (2 / R - 1 / d);
+                Assert.Equal (dImage, (float) MirrorWindow.Field (form, "dist_ImageTheory"), 2);
+                PointF ptCross = (PointF) MirrorWindow.Field (form, nameCross);
+                Assert.Equal (dImage, ptM.X - ptCross.X, 1);
+                Assert.Equal (-h * dImage / d, ptM.Y - ptCross.Y, 1);
+                Assert.Equal (iRow, (int) MirrorWindow.Field (form, "iRow_NearestImage"));
+            }
+        }
+    }
+}
