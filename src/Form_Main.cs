@@ -20,6 +20,9 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Concave meniscus lens", () => new Form_Lens_ConcaveMeniscus ()),
             Tuple.Create<string, Func<Form>> ("Dispersion in droplet", () => new Form_Droplet_Dispersion ()),
             Tuple.Create<string, Func<Form>> ("Rainbow explanation", () => new Form_RainbowExplanation ()),
+            Tuple.Create<string, Func<Form>> ("Concave mirror", () => new Form_Mirror_Concave ()),
+            Tuple.Create<string, Func<Form>> ("Image in concave mirror", () => new Form_Mirror_Concave_Image ()),
+            Tuple.Create<string, Func<Form>> ("Image in convex mirror", () => new Form_Mirror_Convex_Image ()),
         };
 
         public Form_Main ()

@@ -17,6 +17,9 @@ namespace GeometricOptics.Tests
                 "Concave meniscus lens",
                 "Dispersion in droplet",
                 "Rainbow explanation",
+                "Concave mirror",
+                "Image in concave mirror",
+                "Image in convex mirror",
             };
             using (Form_Main main = new Form_Main ())
             {
