@@ -14,6 +14,9 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Spherical aberration", () => new Form_SphericalAberration ()),
+            Tuple.Create<string, Func<Form>> ("Double convex lens", () => new Form_Lens_DoubleConvex ()),
+            Tuple.Create<string, Func<Form>> ("Double concave lens", () => new Form_Lens_DoubleConcave ()),
         };
 
         public Form_Main ()

@@ -243,7 +243,8 @@ namespace MoveGraphLibrary
         {
             try
             {
-                string [] strs = (string []) regkey.GetValue (nameMain + strAdd);
+                // Mono's registry gives blank strings (cells of spaces) back as null
+                string [] strs = Array.ConvertAll ((string []) regkey.GetValue (nameMain + strAdd), s => s ?? "");
                 if (strs == null || strs.Length < 26) return (null);
                 int nCols = Convert.ToInt32 (strs [23]), nRows = Convert.ToInt32 (strs [24]), nUnder = Convert.ToInt32 (strs [25]);
                 int k = 26;

@@ -11,6 +11,7 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Spherical aberration", "Double convex lens", "Double concave lens",
             };
             using (Form_Main main = new Form_Main ())
             {
