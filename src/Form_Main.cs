@@ -23,6 +23,9 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Concave mirror", () => new Form_Mirror_Concave ()),
             Tuple.Create<string, Func<Form>> ("Image in concave mirror", () => new Form_Mirror_Concave_Image ()),
             Tuple.Create<string, Func<Form>> ("Image in convex mirror", () => new Form_Mirror_Convex_Image ()),
+            Tuple.Create<string, Func<Form>> ("Spherical aberration", () => new Form_SphericalAberration ()),
+            Tuple.Create<string, Func<Form>> ("Double convex lens", () => new Form_Lens_DoubleConvex ()),
+            Tuple.Create<string, Func<Form>> ("Double concave lens", () => new Form_Lens_DoubleConcave ()),
         };
 
         public Form_Main ()

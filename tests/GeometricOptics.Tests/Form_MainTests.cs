@@ -20,6 +20,7 @@ namespace GeometricOptics.Tests
                 "Concave mirror",
                 "Image in concave mirror",
                 "Image in convex mirror",
+                "Spherical aberration", "Double convex lens", "Double concave lens",
             };
             using (Form_Main main = new Form_Main ())
             {
