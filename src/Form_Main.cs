@@ -26,6 +26,7 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Spherical aberration", () => new Form_SphericalAberration ()),
             Tuple.Create<string, Func<Form>> ("Double convex lens", () => new Form_Lens_DoubleConvex ()),
             Tuple.Create<string, Func<Form>> ("Double concave lens", () => new Form_Lens_DoubleConcave ()),
+            Tuple.Create<string, Func<Form>> ("Flat mirror", () => new Form_Mirror_Flat_Single ()),
         };
 
         public Form_Main ()
