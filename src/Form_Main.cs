@@ -14,6 +14,7 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Refraction and total internal reflection", () => new Form_Refraction ()),
         };
 
         public Form_Main ()

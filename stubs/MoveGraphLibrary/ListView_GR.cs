@@ -64,8 +64,15 @@ namespace MoveGraphLibrary
         public float Right { get { return (ptLT.X + width); } }
         public float Bottom { get { return (ptLT.Y + height); } }
         public RectangleF RectAround { get { return (new RectangleF (ptLT, new SizeF (width, height))); } }
-        public float Width { get { return (width); } set { width = Math.Max (value, 10); DefineCover (); } }
-        public float Height { get { return (height); } set { height = Math.Max (value, Height_Header); DefineCover (); } }
+        public float Width { get { return (width); } set { float w = width; width = Math.Max (value, 10); KeepComment (w, height); DefineCover (); } }
+        public float Height { get { return (height); } set { float h = height; height = Math.Max (value, Height_Header); KeepComment (width, h); DefineCover (); } }
+        // the comment keeps its place to the list that was w0 x h0: beyond a side it goes with that side, over the list it scales
+        void KeepComment (float w0, float h0)
+        {
+            if (comment == null) return;
+            Func<float, float, float, float, float> follow = (c, start, s0, s1) => c >= start + s0 ? c + s1 - s0 : c > start ? start + (c - start) * s1 / s0 : c;
+            comment.Location = new PointF (follow (comment.Location.X, ptLT.X, w0, width), follow (comment.Location.Y, ptLT.Y, h0, height));
+        }
         public int ColumnsNumber { get { return (heads.Length); } }
         public int ItemsNumber { get { return (rows.Count); } }
         public float [] ColumnsWidth { get { return ((float []) widths.Clone ()); } }

@@ -11,6 +11,7 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Refraction and total internal reflection",
             };
             using (Form_Main main = new Form_Main ())
             {
