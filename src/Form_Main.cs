@@ -27,6 +27,7 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Double convex lens", () => new Form_Lens_DoubleConvex ()),
             Tuple.Create<string, Func<Form>> ("Double concave lens", () => new Form_Lens_DoubleConcave ()),
             Tuple.Create<string, Func<Form>> ("Flat mirror", () => new Form_Mirror_Flat_Single ()),
+            Tuple.Create<string, Func<Form>> ("Refraction and total internal reflection", () => new Form_Refraction ()),
         };
 
         public Form_Main ()

@@ -22,6 +22,7 @@ namespace GeometricOptics.Tests
                 "Image in convex mirror",
                 "Spherical aberration", "Double convex lens", "Double concave lens",
                 "Flat mirror",
+                "Refraction and total internal reflection",
             };
             using (Form_Main main = new Form_Main ())
             {
