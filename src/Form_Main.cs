@@ -14,6 +14,9 @@ namespace GeometricOptics
 
         // the demo windows: the button's text and the window it opens
         static Tuple<string, Func<Form>> [] demos = {
+            Tuple.Create<string, Func<Form>> ("Glass plate", () => new Form_GlassPlate ()),
+            Tuple.Create<string, Func<Form>> ("Dispersion in triangular prism", () => new Form_Dispersion_Prism ()),
+            Tuple.Create<string, Func<Form>> ("Prism (regular polygon)", () => new Form_Prism_RegularPolygon ()),
         };
 
         public Form_Main ()

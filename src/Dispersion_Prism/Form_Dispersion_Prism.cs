@@ -341,6 +341,7 @@ namespace GeometricOptics
                     // not allowed position, no menu
                     if (ForbiddenPlacement())
                        {
+                        FillList_Prism();
                         ColorRoutes();
                         Invalidate();
                         return;
@@ -352,6 +353,7 @@ namespace GeometricOptics
                          //----- then call the context menu and leave the procedure -------------------------------
                          if (ForbiddenPlacement()) // color rays and repaint because rays color could be damaged
                             {
+                             FillList_Prism();
                              ColorRoutes();
                              Invalidate();
                              return;
@@ -387,7 +389,7 @@ namespace GeometricOptics
                    ptsRay_Violet.Clear();
 
                    for (int i = 0; i < listRays.ItemsNumber; i++)
-                      for (int j = 4; j < listRays.ColumnsNumber; j++)  listRays.Subitem(i, j, "  ");
+                      for (int j = 2; j < listRays.ColumnsNumber; j++)  listRays.Subitem(i, j, "  ");
                   }
               else ColorRoutes();
 

@@ -11,6 +11,9 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
+                "Glass plate",
+                "Dispersion in triangular prism",
+                "Prism (regular polygon)",
             };
             using (Form_Main main = new Form_Main ())
             {

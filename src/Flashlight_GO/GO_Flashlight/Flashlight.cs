@@ -355,7 +355,7 @@ namespace GeometricOptics
 		/// </summary>
 		public bool Vertical
 		{
-			get { return(m_points[3].X == m_points[4].X);}
+			get { return(m_points[3].Y == m_points[4].Y);}
 			set
 			{
 				if(value == true)
