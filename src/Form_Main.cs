@@ -28,6 +28,9 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Double concave lens", () => new Form_Lens_DoubleConcave ()),
             Tuple.Create<string, Func<Form>> ("Flat mirror", () => new Form_Mirror_Flat_Single ()),
             Tuple.Create<string, Func<Form>> ("Refraction and total internal reflection", () => new Form_Refraction ()),
+            Tuple.Create<string, Func<Form>> ("Glass plate", () => new Form_GlassPlate ()),
+            Tuple.Create<string, Func<Form>> ("Dispersion in triangular prism", () => new Form_Dispersion_Prism ()),
+            Tuple.Create<string, Func<Form>> ("Prism (regular polygon)", () => new Form_Prism_RegularPolygon ()),
         };
 
         public Form_Main ()

@@ -23,6 +23,9 @@ namespace GeometricOptics.Tests
                 "Spherical aberration", "Double convex lens", "Double concave lens",
                 "Flat mirror",
                 "Refraction and total internal reflection",
+                "Glass plate",
+                "Dispersion in triangular prism",
+                "Prism (regular polygon)",
             };
             using (Form_Main main = new Form_Main ())
             {
