@@ -1,5 +1,3 @@
-using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -10,42 +8,17 @@ using MoveGraphLibrary;
 namespace GeometricOptics
 {
     // The plano-convex lens alone: moved, reshaped and turned by the mouse, tuned through its menu
-    public class Form_Lens_PlanoConvex : Form
+    public class Form_Lens_PlanoConvex : Form_Lens_Single
     {
-        private const string strAddRegKey = "Form_Lens_PlanoConvex";
-        private const string nameMain = "MainParams";
-        private int m_version = 801;
-
-        private Mover mover;
-        private Point ptMouse_Down, ptMouse_Up;
         private Lens_PlanoConvex m_lens;
-        private bool bAfterInit = false, bRestored = false;
 
-        private IContainer components = null;
-        private ContextMenuStrip menuOnLens;
-        private ToolStripMenuItem miLens_Modify;
-
-        public Form_Lens_PlanoConvex ()
+        public Form_Lens_PlanoConvex () : base ("Planoconvex lens")
         {
-            InitializeComponent ();
-            mover = new Mover (this);
         }
 
-        private void OnLoad (object sender, EventArgs e)
-        {
-            RestoreFromRegistry ();
-            if (!bRestored) DefaultView ();
-            RenewMover ();
-            bAfterInit = true;
-        }
+        protected override GraphicalObject Lens { get { return (m_lens); } }
 
-        private void OnFormClosing (object sender, FormClosingEventArgs e)
-        {
-            m_lens.CloseTuningForm ();
-            SaveIntoRegistry ();
-        }
-
-        private void DefaultView ()
+        protected override void DefaultView ()
         {
             m_lens = new Lens_PlanoConvex (this, mover, new PointF (350, 300), 300, 400, 0, Color.LightBlue);
             m_lens.ShowNames_All = true;
@@ -54,141 +27,15 @@ namespace GeometricOptics
             m_lens.Font_PointNames = Font;
         }
 
-        public void RenewMover ()
+        protected override void DrawLens (Graphics grfx) { m_lens.Draw (grfx); }
+        protected override void PressLens (Point ptMouse, MouseButtons catcher, int iNode) { m_lens.Press (ptMouse, catcher, iNode); }
+        protected override void LensParametersDialog (Point ptScreen) { m_lens.ParametersDialog (this, ParamsChanged, ptScreen); }
+        protected override void CloseLensTuningForm () { m_lens.CloseTuningForm (); }
+        protected override void LensIntoRegistry (RegistryKey key) { m_lens.IntoRegistry (key, "0"); }
+        protected override bool LensFromRegistry (RegistryKey key)
         {
-            mover.Clear ();
-            m_lens.IntoMover (mover, 0);
-            if (bAfterInit) Invalidate ();
-        }
-
-        private void OnPaint (object sender, PaintEventArgs e)
-        {
-            m_lens.Draw (e.Graphics);
-        }
-
-        private void OnMouseDown (object sender, MouseEventArgs e)
-        {
-            ptMouse_Down = e.Location;
-            if (mover.Catch (e.Location, e.Button) && mover.CaughtSource is Lens_PlanoConvex)
-                m_lens.Press (e.Location, e.Button, mover.CaughtNode);
-            ContextMenuStrip = null;
-        }
-
-        private void OnMouseUp (object sender, MouseEventArgs e)
-        {
-            ptMouse_Up = e.Location;
-            int iObject, iNode;
-            if (mover.Release (out iObject, out iNode) && mover.ReleasedSource is Lens_PlanoConvex &&
-                e.Button == MouseButtons.Right && Auxi_Geometry.Distance (ptMouse_Down, ptMouse_Up) <= 3)
-                ContextMenuStrip = menuOnLens;
-        }
-
-        private void OnMouseMove (object sender, MouseEventArgs e)
-        {
-            if (mover.Move (e.Location)) Invalidate ();
-        }
-
-        private void OnContextMenuChanged (object sender, EventArgs e)
-        {
-            if (ContextMenuStrip != null)
-            {
-                m_lens.CloseTuningForm ();
-                ContextMenuStrip.Show (PointToScreen (ptMouse_Down));
-            }
-        }
-
-        private void Click_miModify_Lens (object sender, EventArgs e)
-        {
-            m_lens.ParametersDialog (this, new EventHandler (ParamsChanged), PointToScreen (ptMouse_Up));
-        }
-
-        private void ParamsChanged (object sender, EventArgs ea)
-        {
-            Invalidate ();
-        }
-
-        private void SaveIntoRegistry ()
-        {
-            RegistryKey key = null;
-            try
-            {
-                key = Registry.CurrentUser.CreateSubKey (Form_Main.strRegKey + strAddRegKey);
-                if (key == null) return;
-                key.SetValue (nameMain, new string [] { m_version.ToString (),
-                              ClientSize.Width.ToString (), ClientSize.Height.ToString () }, RegistryValueKind.MultiString);
-                m_lens.IntoRegistry (key, "0");
-            }
-            catch { }
-            finally
-            {
-                if (key != null) key.Close ();
-            }
-        }
-
-        private void RestoreFromRegistry ()
-        {
-            RegistryKey key = null;
-            try
-            {
-                key = Registry.CurrentUser.OpenSubKey (Form_Main.strRegKey + strAddRegKey);
-                if (key == null) return;
-                string [] strs = (string []) key.GetValue (nameMain);
-                if (strs == null || strs.Length != 3 || Convert.ToInt32 (strs [0]) != m_version) return;
-                ClientSize = Auxi_Convert.ToSize (strs, 1);
-                m_lens = Lens_PlanoConvex.FromRegistry (this, mover, key, "0");
-                bRestored = m_lens != null;
-            }
-            catch { }
-            finally
-            {
-                if (key != null) key.Close ();
-            }
-        }
-
-        protected override void Dispose (bool disposing)
-        {
-            if (disposing && (components != null)) components.Dispose ();
-            base.Dispose (disposing);
-        }
-
-        private void InitializeComponent ()
-        {
-            this.components = new Container ();
-            this.menuOnLens = new ContextMenuStrip (this.components);
-            this.miLens_Modify = new ToolStripMenuItem ();
-            this.menuOnLens.SuspendLayout ();
-            this.SuspendLayout ();
-            // 
-            // menuOnLens
-            // 
-            this.menuOnLens.Items.AddRange (new ToolStripItem [] { this.miLens_Modify });
-            this.menuOnLens.Name = "menuOnLens";
-            this.menuOnLens.ShowImageMargin = false;
-            // 
-            // miLens_Modify
-            // 
-            this.miLens_Modify.Name = "miLens_Modify";
-            this.miLens_Modify.Text = "Modify...";
-            this.miLens_Modify.Click += new EventHandler (this.Click_miModify_Lens);
-            // 
-            // Form_Lens_PlanoConvex
-            // 
-            this.ClientSize = new Size (800, 600);
-            this.DoubleBuffered = true;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "Form_Lens_PlanoConvex";
-            this.ShowIcon = false;
-            this.Text = "Planoconvex lens";
-            this.Load += new EventHandler (this.OnLoad);
-            this.MouseUp += new MouseEventHandler (this.OnMouseUp);
-            this.Paint += new PaintEventHandler (this.OnPaint);
-            this.ContextMenuStripChanged += new EventHandler (this.OnContextMenuChanged);
-            this.MouseDown += new MouseEventHandler (this.OnMouseDown);
-            this.FormClosing += new FormClosingEventHandler (this.OnFormClosing);
-            this.MouseMove += new MouseEventHandler (this.OnMouseMove);
-            this.menuOnLens.ResumeLayout (false);
-            this.ResumeLayout (false);
+            m_lens = Lens_PlanoConvex.FromRegistry (this, mover, key, "0");
+            return (m_lens != null);
         }
     }
 }

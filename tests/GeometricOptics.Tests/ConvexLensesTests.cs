@@ -14,15 +14,20 @@ namespace GeometricOptics.Tests
     {
         const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
 
+        // the windows' own fields and handlers, in their classes or in Form_Lens_Single
         static T Field<T> (object obj, string name)
         {
-            return ((T) obj.GetType ().GetField (name, flags).GetValue (obj));
+            Type type = obj.GetType ();
+            while (type.GetField (name, flags) == null) type = type.BaseType;
+            return ((T) type.GetField (name, flags).GetValue (obj));
         }
         static void Mouse (Form form, string handler, MouseButtons btn, PointF pt)
         {
             Point ptRound = Point.Round (pt);
-            form.GetType ().GetMethod (handler, flags, null, new [] { typeof (object), typeof (MouseEventArgs) }, null)
-                .Invoke (form, new object [] { form, new MouseEventArgs (btn, 1, ptRound.X, ptRound.Y, 0) });
+            Type [] args = { typeof (object), typeof (MouseEventArgs) };
+            Type type = form.GetType ();
+            while (type.GetMethod (handler, flags, null, args, null) == null) type = type.BaseType;
+            type.GetMethod (handler, flags, null, args, null).Invoke (form, new object [] { form, new MouseEventArgs (btn, 1, ptRound.X, ptRound.Y, 0) });
         }
         static void Drag (Form form, MouseButtons btn, PointF ptFrom, PointF ptTo)
         {
