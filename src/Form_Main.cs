@@ -26,6 +26,8 @@ namespace GeometricOptics
             Tuple.Create<string, Func<Form>> ("Spherical aberration", () => new Form_SphericalAberration ()),
             Tuple.Create<string, Func<Form>> ("Double convex lens", () => new Form_Lens_DoubleConvex ()),
             Tuple.Create<string, Func<Form>> ("Double concave lens", () => new Form_Lens_DoubleConcave ()),
+            Tuple.Create<string, Func<Form>> ("Image in double convex lens", () => new Form_Lens_DoubleConvex_Image ()),
+            Tuple.Create<string, Func<Form>> ("Image in double concave lens", () => new Form_Lens_DoubleConcave_Image ()),
         };
 
         public Form_Main ()

@@ -72,8 +72,10 @@ namespace GeometricOptics
          this.penAuxi = new Pen(Color.DarkGray);
 
          this.penRay = new Pen(Color.Red);
+         brushArrows.Color = penRay.Color;
          bShowArrowsOnRays = true;
          this.penRayImaginable = new Pen(Color.Blue);
+         penRayImaginable.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 
          this.ClientSize = new System.Drawing.Size(1000, 650);
 
@@ -754,7 +756,7 @@ namespace GeometricOptics
          colorDialog.Color = penRay.Color;
          if(colorDialog.ShowDialog() == DialogResult.OK)
          {
-            penRay.Color = colorDialog.Color;
+            brushArrows.Color = penRay.Color = colorDialog.Color;
             Invalidate();
          }
       }
@@ -866,6 +868,7 @@ namespace GeometricOptics
 
                   // Ray parameters.
                   this.penRay = MoveGraphLibrary.Auxi_Convert.ToPen(arrSaved, 6);
+                  brushArrows.Color = penRay.Color;
                   bShowArrowsOnRays = Convert.ToBoolean(arrSaved[12]);
                   this.penRayImaginable = MoveGraphLibrary.Auxi_Convert.ToPen(arrSaved, 13);
 

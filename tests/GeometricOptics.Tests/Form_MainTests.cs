@@ -21,6 +21,7 @@ namespace GeometricOptics.Tests
                 "Image in concave mirror",
                 "Image in convex mirror",
                 "Spherical aberration", "Double convex lens", "Double concave lens",
+                "Image in double convex lens", "Image in double concave lens",
             };
             using (Form_Main main = new Form_Main ())
             {

@@ -801,7 +801,7 @@ namespace GeometricOptics {
 			ColorDialog cd = new ColorDialog();
 			cd.Color = this.penRay.Color;
 			if( cd.ShowDialog() == DialogResult.OK ) {
-				this.penRay.Color = cd.Color;
+				brushArrows.Color = this.penRay.Color = cd.Color;
 				Invalidate();
 			}
 		}
@@ -905,6 +905,7 @@ namespace GeometricOptics {
 						ClientSize = Auxi_Convert.ToSize( strs, 1 );
 						fntSelected = Auxi_Convert.ToFont( strs, 3 );
 						penRay = Auxi_Convert.ToPen( strs, 6 );
+						brushArrows.Color = penRay.Color;
 						this.bShowArrowsOnRays = Convert.ToBoolean( strs[ 12 ] );
 						penRayImaginable = Auxi_Convert.ToPen( strs, 13 );
 
