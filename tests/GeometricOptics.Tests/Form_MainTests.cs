@@ -11,21 +11,25 @@ namespace GeometricOptics.Tests
         public void EveryButtonOpensItsWindow ()
         {
             string [] windows = {
-                "Convex meniscus lens",
-                "Planoconvex lens",
-                "Planoconcave lens",
-                "Concave meniscus lens",
-                "Dispersion in droplet",
-                "Rainbow explanation",
-                "Concave mirror",
-                "Image in concave mirror",
-                "Image in convex mirror",
-                "Spherical aberration", "Double convex lens", "Double concave lens",
-                "Flat mirror",
                 "Refraction and total internal reflection",
                 "Glass plate",
                 "Dispersion in triangular prism",
                 "Prism (regular polygon)",
+                "Dispersion in droplet",
+                "Rainbow explanation",
+                "Flat mirror",
+                "Concave mirror",
+                "Image in concave mirror",
+                "Image in convex mirror",
+                "Spherical aberration",
+                "Double convex lens",
+                "Image in double convex lens",
+                "Double concave lens",
+                "Image in double concave lens",
+                "Planoconvex lens",
+                "Planoconcave lens",
+                "Convex meniscus lens",
+                "Concave meniscus lens",
             };
             using (Form_Main main = new Form_Main ())
             {
