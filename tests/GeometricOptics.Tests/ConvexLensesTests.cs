@@ -1,51 +1,27 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
 using Microsoft.Win32;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
     // The convex meniscus and plano-convex windows, driven through their own mouse handlers
     public class ConvexLensesTests
     {
-        const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        // the windows' own fields and handlers, in their classes or in Form_Lens_Single
-        static T Field<T> (object obj, string name)
-        {
-            Type type = obj.GetType ();
-            while (type.GetField (name, flags) == null) type = type.BaseType;
-            return ((T) type.GetField (name, flags).GetValue (obj));
-        }
-        static void Mouse (Form form, string handler, MouseButtons btn, PointF pt)
-        {
-            Point ptRound = Point.Round (pt);
-            Type [] args = { typeof (object), typeof (MouseEventArgs) };
-            Type type = form.GetType ();
-            while (type.GetMethod (handler, flags, null, args, null) == null) type = type.BaseType;
-            type.GetMethod (handler, flags, null, args, null).Invoke (form, new object [] { form, new MouseEventArgs (btn, 1, ptRound.X, ptRound.Y, 0) });
-        }
-        static void Drag (Form form, MouseButtons btn, PointF ptFrom, PointF ptTo)
-        {
-            Mouse (form, "OnMouseDown", btn, ptFrom);
-            Mouse (form, "OnMouseMove", btn, ptTo);
-            Mouse (form, "OnMouseUp", btn, ptTo);
-        }
         // a right click on the lens gives its menu; Modify... opens the tuning form; a click on its axis check box
         static void ShowAxisThroughTuningForm (Form form, PointF ptInLens, Func<Form> tuningForm, Func<bool> showAxis)
         {
-            Drag (form, MouseButtons.Right, ptInLens, ptInLens);
+            Drag (form, ptInLens, ptInLens, MouseButtons.Right);
             Assert.Same (Field<ContextMenuStrip> (form, "menuOnLens"), form.ContextMenuStrip);
             form.ContextMenuStrip.Items [0].PerformClick ();
             Form tuning = tuningForm ();
             Assert.Same (form, tuning.Owner);
             bool bAxis = showAxis ();
             PointF ptBox = Auxi_Geometry.Middle (Field<CheckBox_GR> (tuning, "chboxAxis").RectAround);
-            Drag (tuning, MouseButtons.Left, ptBox, ptBox);
+            Drag (tuning, ptBox, ptBox);
             Assert.Equal (!bAxis, showAxis ());
             tuning.Close ();
         }
@@ -59,7 +35,7 @@ namespace GeometricOptics.Tests
                 form.Show ();
                 Lens_ConvexMeniscus lens = Field<Lens_ConvexMeniscus> (form, "m_lens");
                 double sagitta = lens.Sagitta, diameter = lens.Diameter, thick0 = lens.Thickness;
-                Drag (form, MouseButtons.Left, lens.Point_N, Auxi_Geometry.PointToPoint (lens.Point_N, lens.Angle, 20));
+                Drag (form, lens.Point_N, Auxi_Geometry.PointToPoint (lens.Point_N, lens.Angle, 20));
                 Assert.InRange (lens.Thickness, thick0 + 19.5, thick0 + 20.5);
                 Assert.Equal (sagitta, lens.Sagitta, 6);
                 Assert.Equal (diameter, lens.Diameter, 6);
@@ -115,7 +91,7 @@ namespace GeometricOptics.Tests
                 form.Show ();
                 Lens_PlanoConvex lens = Field<Lens_PlanoConvex> (form, "m_lens");
                 double diameter = lens.Diameter, thick0 = lens.Thickness;
-                Drag (form, MouseButtons.Left, lens.Point_D, Auxi_Geometry.PointToPoint (lens.Point_D, lens.Angle, 20));
+                Drag (form, lens.Point_D, Auxi_Geometry.PointToPoint (lens.Point_D, lens.Angle, 20));
                 Assert.InRange (lens.Thickness, thick0 + 19.5, thick0 + 20.5);
                 Assert.Equal (diameter, lens.Diameter, 6);
                 double R = diameter / 2, t = lens.Thickness;

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -14,13 +14,13 @@ namespace GeometricOptics.Tests
         [Fact]
         public void SevenColoursAreDispersed ()
         {
-            using (Form_Dispersion_Prism form = WindowReach.Open<Form_Dispersion_Prism> ())
+            using (Form_Dispersion_Prism form = Open<Form_Dispersion_Prism> ())
             {
-                ListView_GR listRays = WindowReach.Field<ListView_GR> (form, "listRays");
+                ListView_GR listRays = Field<ListView_GR> (form, "listRays");
                 Assert.Equal (new [] { "Red", "15.000", "45.000", "28.135", "-1.865", "31.865", "52.340", "-22.340", "37.340" },
-                              WindowReach.Row (listRays, 0));
+                              Rows (listRays) [0]);
                 Assert.Equal (new [] { "Violet", "15.000", "45.000", "27.536", "-2.464", "32.464", "55.187", "-25.187", "40.187" },
-                              WindowReach.Row (listRays, 6));
+                              Rows (listRays) [6]);
             }
         }
 
@@ -29,19 +29,19 @@ namespace GeometricOptics.Tests
         [Fact]
         public void FlashlightDraggedIntoThePrismIsPutBack ()
         {
-            using (Form_Dispersion_Prism form = WindowReach.Open<Form_Dispersion_Prism> ())
+            using (Form_Dispersion_Prism form = Open<Form_Dispersion_Prism> ())
             {
-                Flashlight light = WindowReach.Field<Flashlight> (form, "flash_light");
-                ListView_GR listRays = WindowReach.Field<ListView_GR> (form, "listRays");
+                Flashlight light = Field<Flashlight> (form, "flash_light");
+                ListView_GR listRays = Field<ListView_GR> (form, "listRays");
                 PointF ptSource = light.RaySource;
                 PointF ptHandle = Auxi_Geometry.PointToPoint (ptSource, light.Angle + Math.PI, 40);
-                WindowReach.Drag (form, ptHandle, new PointF (ptHandle.X + 320, ptHandle.Y + 10), () => {
-                    Assert.Empty (WindowReach.Field<List<PointF>> (form, "ptsRay_Red"));
+                Drag (form, ptHandle, new PointF (ptHandle.X + 320, ptHandle.Y + 10), checkBetween: () => {
+                    Assert.Empty (Field<List<PointF>> (form, "ptsRay_Red"));
                     Assert.All (Enumerable.Range (0, 7), i => Assert.Equal (new [] { "  ", "  ", "  ", "  ", "  ", "  ", "  " },
-                                                                            WindowReach.Row (listRays, i).Skip (2)));
+                                                                            Rows (listRays) [i].Skip (2)));
                 });
                 Assert.Equal (ptSource, light.RaySource);
-                Assert.Equal ("28.135", WindowReach.Row (listRays, 0) [3]);
+                Assert.Equal ("28.135", Rows (listRays) [0] [3]);
             }
         }
 
@@ -49,15 +49,15 @@ namespace GeometricOptics.Tests
         [Fact]
         public void ReshapeOntoTheFlashlightIsUndone ()
         {
-            using (Form_Dispersion_Prism form = WindowReach.Open<Form_Dispersion_Prism> ())
+            using (Form_Dispersion_Prism form = Open<Form_Dispersion_Prism> ())
             {
-                Prism_Triangle prism = WindowReach.Field<Prism_Triangle> (form, "prism");
-                ListView_GR listPrism = WindowReach.Field<ListView_GR> (form, "listPrism");
+                Prism_Triangle prism = Field<Prism_Triangle> (form, "prism");
+                ListView_GR listPrism = Field<ListView_GR> (form, "listPrism");
                 PointF ptA = prism.Vertices [0];
-                WindowReach.Drag (form, ptA, WindowReach.Field<Flashlight> (form, "flash_light").RaySource,
-                                  () => Assert.NotEqual ("60.00", WindowReach.Row (listPrism, 0) [1]));
+                Drag (form, ptA, Field<Flashlight> (form, "flash_light").RaySource,
+                      checkBetween: () => Assert.NotEqual ("60.00", Rows (listPrism) [0] [1]));
                 Assert.Equal (ptA, prism.Vertices [0]);
-                Assert.Equal (new [] { "60.00", "60.00", "60.00", "0.00", "242.49" }, Enumerable.Range (0, 5).Select (i => WindowReach.Row (listPrism, i) [1]));
+                Assert.Equal (new [] { "60.00", "60.00", "60.00", "0.00", "242.49" }, Enumerable.Range (0, 5).Select (i => Rows (listPrism) [i] [1]));
             }
         }
     }

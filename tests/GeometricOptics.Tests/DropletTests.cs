@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
+using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -12,31 +12,11 @@ namespace GeometricOptics.Tests
     // its angles are those of Snell's law
     public class DropletTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        internal static object Field (object obj, string name)
-        {
-            return (obj.GetType ().GetField (name, Private).GetValue (obj));
-        }
-        // the cells of a list, row by row
-        internal static List<string []> Rows (object form, string list)
-        {
-            return ((List<string []>) Field (Field (form, list), "rows"));
-        }
         // the window shown, then put in its default view by its own menu command
-        internal static void WithDefaultView<T> (Action<T> check) where T : Form, new ()
+        internal static void WithDefaultView<T> (Action<T> check) where T : Form
         {
-            using (T form = new T ())
-            {
-                form.Show ();
-                typeof (T).GetMethod ("Click_miDefaultView", Private).Invoke (form, new object [] { null, EventArgs.Empty });
+            using (T form = Open<T> ())
                 check (form);
-            }
-        }
-        internal static void Drag (Form form, Point ptFrom, Point ptTo)
-        {
-            foreach (var step in new [] { Tuple.Create ("OnMouseDown", ptFrom), Tuple.Create ("OnMouseMove", ptTo), Tuple.Create ("OnMouseUp", ptTo) })
-                typeof (Control).GetMethod (step.Item1, Private).Invoke (form, new object [] { new MouseEventArgs (MouseButtons.Left, 1, step.Item2.X, step.Item2.Y, 0) });
         }
         // the primary rainbow ray: in at i, refracted to r, so turned by 180 + 2i - 4r (degrees)
         internal static double Scattering (double sinIncidence, double index, out double i, out double r)
@@ -57,7 +37,7 @@ namespace GeometricOptics.Tests
         {
             // default view: the ray along 0 degrees passes 100 above the centre of the droplet of radius 120
             WithDefaultView<Form_Droplet_Dispersion> (form => {
-                List<string []> rows = Rows (form, "listRays");
+                List<string []> rows = Rows (Field<ListView_GR> (form, "listRays"));
                 double [] index = { 1.33, 1.341 };
                 for (int col = 1; col <= 2; col++)
                 {
@@ -75,8 +55,8 @@ namespace GeometricOptics.Tests
         public void InsideMovesRimResizesAndAMissBlanksEveryRow ()
         {
             WithDefaultView<Form_Droplet_Dispersion> (form => {
-                Circle_Unicoloured circle = (Circle_Unicoloured) Field (form, "circle");
-                List<string []> rows = Rows (form, "listRays");
+                Circle_Unicoloured circle = Field<Circle_Unicoloured> (form, "circle");
+                List<string []> rows = Rows (Field<ListView_GR> (form, "listRays"));
                 Drag (form, new Point (550, 400), new Point (550, 600));      // the droplet off the ray at y = 260
                 Assert.Equal (new PointF (550, 560), circle.Center);
                 Assert.Equal (120, circle.Radius);

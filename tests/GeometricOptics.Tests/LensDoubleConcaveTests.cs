@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
 using static GeometricOptics.Tests.SphericalAberrationTests;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {

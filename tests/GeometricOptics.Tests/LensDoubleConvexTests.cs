@@ -1,10 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GeometricOptics;
 using Xunit;
 using static GeometricOptics.Tests.SphericalAberrationTests;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -33,7 +32,7 @@ namespace GeometricOptics.Tests
         public void ViewSavedOnClosingIsRestoredOnOpening ()
         {
             Form_Lens_DoubleConvex closed = Open<Form_Lens_DoubleConvex> ();
-            Handler (closed, "Click_miRays_3", closed, EventArgs.Empty);
+            Click (closed, "Click_miRays_3");
             closed.Close ();
             using (Form_Lens_DoubleConvex form = new Form_Lens_DoubleConvex ())
             using (Bitmap bmp = new Bitmap (100, 100))
@@ -42,7 +41,7 @@ namespace GeometricOptics.Tests
                 form.Show ();
                 Assert.True (Field<bool> (form, "bRestored"));
                 Assert.Equal (3, Field<ParallelRaysSource> (form, "sourceRays").RaysNumber);
-                Handler (form, "OnPaint", form, new PaintEventArgs (g, new Rectangle (0, 0, 100, 100)));   // the restored lists draw
+                Call (form, "OnPaint", form, new PaintEventArgs (g, new Rectangle (0, 0, 100, 100)));   // the restored lists draw
             }
         }
     }

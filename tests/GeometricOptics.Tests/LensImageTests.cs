@@ -3,8 +3,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -18,14 +18,14 @@ namespace GeometricOptics.Tests
         [InlineData (typeof (Form_Lens_DoubleConcave_Image), 1.5, 0.02)]   // virtual, upright, smaller
         public void IdealImageByTheLensEquationAndTheNearestRayCrossing (Type type, double k, double share)
         {
-            using (Form form = MirrorWindow.Open (type))
+            using (Form form = Open (type))
             {
-                object lens = MirrorWindow.Field (form, "lens");
-                ArrowVertical arrow = (ArrowVertical) MirrorWindow.Field (form, "arrow");
-                PointF ptL = (PointF) MirrorWindow.Prop (lens, "Location");
+                object lens = Field<object> (form, "lens");
+                ArrowVertical arrow = Field<ArrowVertical> (form, "arrow");
+                PointF ptL = (PointF) Prop (lens, "Location");
                 double f = (double) lens.GetType ().GetMethod ("Focus").Invoke (lens, new object [] { 1.0003, 1.5 });
                 PointF ptLeg = new PointF (arrow.Location.X, ptL.Y - 20);
-                MirrorWindow.Drag (form, ptLeg, new PointF ((float) (ptL.X - k * Math.Abs (f)), ptLeg.Y));
+                Drag (form, ptLeg, new PointF ((float) (ptL.X - k * Math.Abs (f)), ptLeg.Y));
                 double d = ptL.X - arrow.Location.X, h = ptL.Y - arrow.Location.Y;
                 Assert.InRange (d, k * Math.Abs (f) - 1, k * Math.Abs (f) + 1);
                 double dImage = 1 / (1 / f - 1 / d), hImage = -h * dImage / d;
@@ -37,13 +37,13 @@ namespace GeometricOptics.Tests
                 {
                     Assert.True (-d < dImage && dImage < 0 && 0 < hImage && hImage < h);
                 }
-                Assert.Equal (dImage, (float) MirrorWindow.Field (form, "dist_ImageTheory"), 1);
-                Assert.Equal (hImage, (float) MirrorWindow.Field (form, "h_ImageTheory"), 1);
-                Assert.True ((int) MirrorWindow.Field (form, "iRow_NearestImage") >= 2);
-                PointF ptCross = (PointF) MirrorWindow.Field (form, "ptImageNearestToTheory");
+                Assert.Equal (dImage, Field<float> (form, "dist_ImageTheory"), 1);
+                Assert.Equal (hImage, Field<float> (form, "h_ImageTheory"), 1);
+                Assert.True (Field<int> (form, "iRow_NearestImage") >= 2);
+                PointF ptCross = Field<PointF> (form, "ptImageNearestToTheory");
                 Assert.InRange (ptCross.X - ptL.X - dImage, -share * Math.Abs (dImage), share * Math.Abs (dImage));
                 Assert.InRange (ptL.Y - ptCross.Y - hImage, -share * Math.Abs (hImage), share * Math.Abs (hImage));
-                Assert.Equal (DashStyle.Dash, ((Pen) MirrorWindow.Field (form, "penRayImaginable")).DashStyle);   // the extensions
+                Assert.Equal (DashStyle.Dash, Field<Pen> (form, "penRayImaginable").DashStyle);   // the extensions
             }
         }
 
@@ -53,15 +53,15 @@ namespace GeometricOptics.Tests
         [InlineData (typeof (Form_Lens_DoubleConcave_Image))]
         public void ArrowsOnRaysFollowTheRayColour (Type type)
         {
-            Form closed = MirrorWindow.Open (type);
+            Form closed = Open (type);
             type.GetField ("penRay", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (closed, new Pen (Color.Green));
             closed.Close ();
             using (Form form = (Form) Activator.CreateInstance (type))
             {
                 form.Show ();
-                Assert.Equal (Color.Green.ToArgb (), ((SolidBrush) MirrorWindow.Field (form, "brushArrows")).Color.ToArgb ());
-                MirrorWindow.Menu (form, "Click_miDefaultView");
-                Assert.Equal (((Pen) MirrorWindow.Field (form, "penRay")).Color, ((SolidBrush) MirrorWindow.Field (form, "brushArrows")).Color);
+                Assert.Equal (Color.Green.ToArgb (), Field<SolidBrush> (form, "brushArrows").Color.ToArgb ());
+                Click (form, "Click_miDefaultView");
+                Assert.Equal (Field<Pen> (form, "penRay").Color, Field<SolidBrush> (form, "brushArrows").Color);
             }
         }
     }

@@ -1,34 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
     public class LensPlanoConcaveTests
     {
-        static object Field (object obj, string name)
-        {
-            return obj.GetType ().GetField (name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue (obj);
-        }
-
         [Fact]
         public void WindowTracesTheRayTurningAwayFromTheAxisAtBothFaces ()
         {
-            using (Form_Lens_PlanoConcave form = new Form_Lens_PlanoConcave ())
+            using (Form_Lens_PlanoConcave form = Open<Form_Lens_PlanoConcave> ())
             {
-                form.Show ();
-                form.GetType ().GetMethod ("Click_miDefaultView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (form, new object [] { null, EventArgs.Empty });
-                Lens_PlanoConcave lens = (Lens_PlanoConcave) Field (form, "m_lens");
-                Flashlight flash = (Flashlight) Field (form, "flash_light");
+                Lens_PlanoConcave lens = Field<Lens_PlanoConcave> (form, "m_lens");
+                Flashlight flash = Field<Flashlight> (form, "flash_light");
                 flash.RaySource = new PointF (lens.Point_M.X - 300, lens.Point_M.Y + 120);     // below the axis, parallel to it
                 flash.Angle = 0;
                 form.RayRoute ();
-                List<PointF> pts = (List<PointF>) Field (form, "ptsRay");
+                List<PointF> pts = Field<List<PointF>> (form, "ptsRay");
                 Assert.Equal (4, pts.Count);                                                   // curved face, flat face D-E, away
                 Assert.True (Auxi_Geometry.Distance_PointSegment (pts [2], lens.Point_D, lens.Point_E) < 0.5);
                 double angleIn = Auxi_Geometry.Angle (pts [1], pts [2]), angleOut = Auxi_Geometry.Angle (pts [2], pts [3]);

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -25,25 +24,17 @@ namespace GeometricOptics.Tests
         {
             Assert.True (Auxi_Geometry.Distance (pt0, pt1) < 0.01, pt0 + " != " + pt1);
         }
-
-        static object Field (object obj, string name)
-        {
-            return obj.GetType ().GetField (name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue (obj);
-        }
-
         [Fact]
         public void WindowTracesTheRayInReflectedTotallyInsideAndOutOrAbsorbedByTheFlatSide ()
         {
-            using (Form_Lens_ConcaveMeniscus form = new Form_Lens_ConcaveMeniscus ())
+            using (Form_Lens_ConcaveMeniscus form = Open<Form_Lens_ConcaveMeniscus> ())
             {
-                form.Show ();
-                form.GetType ().GetMethod ("Click_miDefaultView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (form, new object [] { null, EventArgs.Empty });
-                Lens_ConcaveMeniscus lens = (Lens_ConcaveMeniscus) Field (form, "m_lens");
-                Flashlight flash = (Flashlight) Field (form, "flash_light");
+                Lens_ConcaveMeniscus lens = Field<Lens_ConcaveMeniscus> (form, "m_lens");
+                Flashlight flash = Field<Flashlight> (form, "flash_light");
                 flash.RaySource = new PointF (lens.Point_M.X - 260, lens.Point_M.Y + 67);      // below the axis, aimed up at the corner A
                 flash.Angle = Auxi_Convert.DegreeToRadian (50.6);
                 form.RayRoute ();
-                List<PointF> pts = (List<PointF>) Field (form, "ptsRay");
+                List<PointF> pts = Field<List<PointF>> (form, "ptsRay");
                 // in through the inner face; reflected totally by the flat side A-D, the outer face and the inner face; out through the outer face
                 Assert.Equal (7, pts.Count);
                 Assert.True (Auxi_Geometry.Distance_PointSegment (pts [2], lens.Point_A, lens.Point_D) < 0.5);
@@ -51,7 +42,7 @@ namespace GeometricOptics.Tests
                 Func<int, PointF, double, bool> onArc = (i, ptC, r) => Math.Abs (Auxi_Geometry.Distance (ptC, pts [i]) - r) < 0.5;
                 Assert.True (onArc (1, lens.Center_InnerCurve, lens.RadiusInner) && onArc (3, lens.Center_OuterCurve, lens.RadiusOuter) &&
                              onArc (4, lens.Center_InnerCurve, lens.RadiusInner) && onArc (5, lens.Center_OuterCurve, lens.RadiusOuter));
-                form.GetType ().GetMethod ("Click_miFlatSidesAbsorption", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (form, new object [] { null, EventArgs.Empty });
+                Click (form, "Click_miFlatSidesAbsorption");
                 Assert.Equal (4, pts.Count);                                                   // ends on the flat side
                 Assert.True (Auxi_Geometry.Distance_PointSegment (pts [3], lens.Point_A, lens.Point_D) < 0.5);
             }

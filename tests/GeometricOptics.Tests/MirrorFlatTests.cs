@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -13,30 +12,13 @@ namespace GeometricOptics.Tests
     // B (600, 170), 24.84 degrees up, and meets the face A-B (the body is above it, from y = 160) at (489.2, 170)
     public class MirrorFlatTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static object Field (object obj, string name)
-        {
-            return (obj.GetType ().GetField (name, Private).GetValue (obj));
-        }
-        static void Mouse (Form form, string handler, MouseButtons button, Point pt)
-        {
-            form.GetType ().GetMethod (handler, Private | BindingFlags.DeclaredOnly).Invoke (form, new object [] { form, new MouseEventArgs (button, 1, pt.X, pt.Y, 0) });
-        }
-        static void Click (Form form, MouseButtons button, Point pt)
-        {
-            Mouse (form, "OnMouseDown", button, pt);
-            Mouse (form, "OnMouseUp", button, pt);
-        }
         // the window in its default view (not one that an earlier test saved), its ray and its table's column of values
         static void WithWindow (Action<Form_Mirror_Flat_Single, List<PointF>, Func<int, string>> check)
         {
-            using (Form_Mirror_Flat_Single form = new Form_Mirror_Flat_Single ())
+            using (Form_Mirror_Flat_Single form = Open<Form_Mirror_Flat_Single> ())
             {
-                form.Show ();
-                form.GetType ().GetMethod ("Click_miDefaultView", Private).Invoke (form, new object [] { form, EventArgs.Empty });
-                List<string []> rows = (List<string []>) Field (Field (form, "listParams"), "rows");
-                check (form, (List<PointF>) Field (form, "ptsRay"), i => rows [i] [1]);
+                List<string []> rows = Rows (Field<ListView_GR> (form, "listParams"));
+                check (form, Field<List<PointF>> (form, "ptsRay"), i => rows [i] [1]);
                 form.Close ();
             }
         }
@@ -58,10 +40,8 @@ namespace GeometricOptics.Tests
         public void RayOnTheBackOfTheMirrorIsAbsorbed ()
         {
             WithWindow ((form, ray, value) => {
-                Mouse (form, "OnMouseDown", MouseButtons.Right, new Point (580, 165));   // half a turn about the middle (500, 165)
-                Mouse (form, "OnMouseMove", MouseButtons.Right, new Point (420, 165));
-                Mouse (form, "OnMouseUp", MouseButtons.Right, new Point (420, 165));
-                Mirror_Flat mirror = (Mirror_Flat) Field (form, "mirror");
+                Drag (form, new Point (580, 165), new Point (420, 165), MouseButtons.Right);   // half a turn about the middle (500, 165)
+                Mirror_Flat mirror = Field<Mirror_Flat> (form, "mirror");
                 Assert.Equal (Math.PI, mirror.Angle, 6);
                 Assert.Equal (new PointF (600, 160), mirror.Vertices [0]);
                 Assert.Equal (2, ray.Count);                                               // stops on the back at y = 170
@@ -75,15 +55,15 @@ namespace GeometricOptics.Tests
         public void TuningFormShowsNamesOnTheMirror ()
         {
             WithWindow ((form, ray, value) => {
-                form.GetType ().GetMethod ("Click_miModify_Mirror", Private).Invoke (form, new object [] { form, EventArgs.Empty });
-                Mirror_Flat mirror = (Mirror_Flat) Field (form, "mirror");
+                Click (form, "Click_miModify_Mirror");
+                Mirror_Flat mirror = Field<Mirror_Flat> (form, "mirror");
                 Form_Tuning_Mirror_Flat tuning = mirror.TuningForm;
                 Assert.True (tuning.Visible);
                 Assert.True (mirror.ShowName_A && !mirror.Show_MirrorName);
-                Rectangle_CellsInView cells = (Rectangle_CellsInView) Field (tuning, "cellsPointNames");
-                Click (tuning, MouseButtons.Left, Point.Round (Auxi_Geometry.Middle (cells.CellArea (0))));
-                CheckBox_GR chbox = (CheckBox_GR) Field (tuning, "chbox_MirrorName");
-                Click (tuning, MouseButtons.Left, Point.Round (new PointF (chbox.Left + 7, chbox.Top + chbox.Height / 2)));
+                Rectangle_CellsInView cells = Field<Rectangle_CellsInView> (tuning, "cellsPointNames");
+                Click (tuning, Auxi_Geometry.Middle (cells.CellArea (0)));
+                CheckBox_GR chbox = Field<CheckBox_GR> (tuning, "chbox_MirrorName");
+                Click (tuning, new PointF (chbox.Left + 7, chbox.Top + chbox.Height / 2));
                 Assert.False (mirror.ShowName_A);
                 Assert.True (mirror.ShowName_B);
                 Assert.True (mirror.Show_MirrorName);

@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -14,18 +14,18 @@ namespace GeometricOptics.Tests
         [InlineData (typeof (Form_Mirror_Convex_Image))]
         public void TuningFormsSagittaCheckBoxLeavesPointMToTheRadius (Type type)
         {
-            using (Form form = MirrorWindow.Open (type))
+            using (Form form = Open (type))
             {
-                object mirror = MirrorWindow.Field (form, "mirror");
-                MirrorWindow.Menu (form, "Click_miModify_Mirror");
-                Form tuning = (Form) MirrorWindow.Prop (mirror, "TuningForm");
-                CheckBox_GR chbox = (CheckBox_GR) MirrorWindow.Field (tuning, "chbox_SDC");
+                object mirror = Field<object> (form, "mirror");
+                Click (form, "Click_miModify_Mirror");
+                Form tuning = (Form) Prop (mirror, "TuningForm");
+                CheckBox_GR chbox = Field<CheckBox_GR> (tuning, "chbox_SDC");
                 PointF ptBox = new PointF (chbox.Left + 5, chbox.Top + chbox.Height / 2);
-                MirrorWindow.Drag (tuning, ptBox, ptBox);
-                Assert.False ((bool) MirrorWindow.Prop (mirror, "SagittaDirectChange"));
+                Drag (tuning, ptBox, ptBox);
+                Assert.False ((bool) Prop (mirror, "SagittaDirectChange"));
                 // point M no longer changes the sagitta: pressing there takes the axis strip, which changes the radius
-                Mover mover = (Mover) MirrorWindow.Field (form, "mover");
-                Assert.True (mover.Catch (Point.Round ((PointF) MirrorWindow.Prop (mirror, "Point_M")), MouseButtons.Left));
+                Mover mover = Field<Mover> (form, "mover");
+                Assert.True (mover.Catch (Point.Round ((PointF) Prop (mirror, "Point_M")), MouseButtons.Left));
                 Assert.Equal (3, mover.CaughtNode);
                 tuning.Close ();
             }

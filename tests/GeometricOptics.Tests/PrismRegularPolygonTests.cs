@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -12,15 +12,14 @@ namespace GeometricOptics.Tests
         // a press on one of the number box's arrows
         static void Arrow (Form_Prism_RegularPolygon form, bool up)
         {
-            float top = WindowReach.Field<Info_Resizable> (form, "info").Bottom + 60;           // where the default view puts the box
+            float top = Field<Info_Resizable> (form, "info").Bottom + 60;    // where the default view puts the box
             Point pt = new Point (62, (int) top + (up ? 7 : 22));
-            WindowReach.Mouse (form, "OnMouseDown", pt);
-            WindowReach.Mouse (form, "OnMouseUp", pt);
+            Click (form, pt);
         }
         static string [] Values (Form_Prism_RegularPolygon form)
         {
-            ListView_GR list = WindowReach.Field<ListView_GR> (form, "listPrism");
-            return (Enumerable.Range (0, 5).Select (i => WindowReach.Row (list, i) [1]).ToArray ());
+            ListView_GR list = Field<ListView_GR> (form, "listPrism");
+            return (Enumerable.Range (0, 5).Select (i => Rows (list) [i] [1]).ToArray ());
         }
 
         // the number box rebuilds the prism with as many vertices, in the same place; the ray (diamond) is traced through it
@@ -28,21 +27,21 @@ namespace GeometricOptics.Tests
         [Fact]
         public void NumberBoxRebuildsThePrismAndTheRayIsTracedThroughIt ()
         {
-            using (Form_Prism_RegularPolygon form = WindowReach.Open<Form_Prism_RegularPolygon> ())
+            using (Form_Prism_RegularPolygon form = Open<Form_Prism_RegularPolygon> ())
             {
-                WindowReach.Click (form, "Click_miDiamond");                  // the default view keeps the glass chosen last
+                Click (form, "Click_miDiamond");      // the default view keeps the glass chosen last
                 Assert.Equal (new [] { "200.00", "7", "2.420", "24.415", "  " }, Values (form));
                 Arrow (form, true);
-                Polygon_Regular prism = WindowReach.Field<Polygon_Regular> (form, "prism");
+                Polygon_Regular prism = Field<Polygon_Regular> (form, "prism");
                 Assert.Equal (8, prism.VerticesNumber);
                 Assert.Equal (new PointF (540, 340), prism.Center);
                 Assert.Equal (new [] { "200.00", "8", "2.420", "24.415", "5" }, Values (form));
                 for (int i = 0; i < 6; i++)
                     Arrow (form, false);
-                Assert.Equal (3, WindowReach.Field<Polygon_Regular> (form, "prism").VerticesNumber);
+                Assert.Equal (3, Field<Polygon_Regular> (form, "prism").VerticesNumber);
                 Assert.Equal ("1", Values (form) [4]);
-                PointF ptEnd = WindowReach.Field<List<PointF>> (form, "ptsRay").Last ();
-                RectangleF rcLight = WindowReach.Field<Flashlight> (form, "flash_light").RectAround;
+                PointF ptEnd = Field<List<PointF>> (form, "ptsRay").Last ();
+                RectangleF rcLight = Field<Flashlight> (form, "flash_light").RectAround;
                 Assert.True (RectangleF.Inflate (rcLight, 1, 1).Contains (ptEnd));
             }
         }
@@ -52,20 +51,20 @@ namespace GeometricOptics.Tests
         [Fact]
         public void GlassChoiceAndPrismAreKept ()
         {
-            using (Form_Prism_RegularPolygon form = WindowReach.Open<Form_Prism_RegularPolygon> ())
+            using (Form_Prism_RegularPolygon form = Open<Form_Prism_RegularPolygon> ())
             {
                 Arrow (form, true);
-                WindowReach.Click (form, "Click_miGlass_Violet");
+                Click (form, "Click_miGlass_Violet");
                 Assert.Equal (new [] { "1.530", "40.828" }, Values (form).Skip (2).Take (2));
-                Assert.Equal (Auxi_Colours.ColorPredefined (6), WindowReach.Field<Pen> (form, "penRay").Color);
+                Assert.Equal (Auxi_Colours.ColorPredefined (6), Field<Pen> (form, "penRay").Color);
                 form.Close ();
             }
             using (Form_Prism_RegularPolygon form = new Form_Prism_RegularPolygon ())
             {
                 form.Show ();
                 Assert.Equal (new [] { "200.00", "8", "1.530", "40.828" }, Values (form).Take (4));
-                Assert.Equal (8, WindowReach.Field<NumericUpDown_GR> (form, "numVertices").Value);
-                Assert.Equal (new PointF (540, 340), WindowReach.Field<Polygon_Regular> (form, "prism").Center);
+                Assert.Equal (8, Field<NumericUpDown_GR> (form, "numVertices").Value);
+                Assert.Equal (new PointF (540, 340), Field<Polygon_Regular> (form, "prism").Center);
             }
         }
     }

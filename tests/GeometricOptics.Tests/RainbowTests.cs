@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Drawing;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
 using static GeometricOptics.Tests.DropletTests;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -15,9 +15,9 @@ namespace GeometricOptics.Tests
         {
             // default view: the ray along 0 degrees passes 0.6 radius above the centre of each droplet
             WithDefaultView<Form_RainbowExplanation> (form => {
-                List<string []> rows = Rows (form, "listAngles");
+                List<string []> rows = Rows (Field<ListView_GR> (form, "listAngles"));
                 double [] index = { 1.330, 1.332, 1.333, 1.335, 1.337, 1.341, 1.344 };
-                Assert.Equal ("0.60", ((Label_GR) Field (form, "m_label")).Text);
+                Assert.Equal ("0.60", Field<Label_GR> (form, "m_label").Text);
                 for (int k = 0; k < 7; k++)
                 {
                     double i, r;
@@ -30,7 +30,7 @@ namespace GeometricOptics.Tests
         public void DragOnARimMovesAllSevenDroplets ()
         {
             WithDefaultView<Form_RainbowExplanation> (form => {
-                Circle_Unicoloured [] circles = (Circle_Unicoloured []) Field (form, "circle");
+                Circle_Unicoloured [] circles = Field<Circle_Unicoloured []> (form, "circle");
                 Drag (form, new Point (916, 200), new Point (896, 230));       // near the rim of the fourth droplet (not resizable)
                 for (int k = 0; k < 7; k++)
                 {

@@ -1,40 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
     public class SphericalAberrationTests
     {
-        const BindingFlags priv = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        // the window's private field
-        internal static T Field<T> (Form form, string name)
-        {
-            return ((T) form.GetType ().GetField (name, priv).GetValue (form));
-        }
-        // the window's private handler, called as its event would call it
-        internal static void Handler (Form form, string name, object sender, EventArgs e)
-        {
-            form.GetType ().GetMethod (name, priv, null, new Type [] { typeof (object), e.GetType () }, null).Invoke (form, new object [] { sender, e });
-        }
-        internal static void Mouse (Form form, string name, MouseButtons button, PointF pt)
-        {
-            Handler (form, name, form, new MouseEventArgs (button, 1, (int) Math.Round (pt.X), (int) Math.Round (pt.Y), 0));
-        }
-        // the window shown in its default view (not the view an earlier test saved)
-        internal static T Open<T> () where T : Form, new ()
-        {
-            T form = new T ();
-            form.Show ();
-            Handler (form, "Click_miDefaultView", form, EventArgs.Empty);
-            return (form);
-        }
         // where the line through the route's points i, i + 1 crosses the horizontal line at y
         internal static float CrossingX (List<PointF> route, int i, float y)
         {
@@ -72,13 +47,11 @@ namespace GeometricOptics.Tests
             {
                 ParallelRaysSource source = Field<ParallelRaysSource> (form, "sourceRays");
                 PointF ptEnd = source.SourcePoints () [5];
-                Mouse (form, "OnMouseDown", MouseButtons.Left, ptEnd);           // the lower end up: stops where 6 rays still fit
-                Mouse (form, "OnMouseMove", MouseButtons.Left, new PointF (ptEnd.X, ptEnd.Y - 200));
-                Mouse (form, "OnMouseUp", MouseButtons.Left, new PointF (ptEnd.X, ptEnd.Y - 200));
+                Drag (form, ptEnd, new PointF (ptEnd.X, ptEnd.Y - 200));     // the lower end up: stops where 6 rays still fit
                 Assert.Equal (ParallelRaysSource.MinimumLengthByRays (6), source.BaseLength, 3);
 
                 ToolStripMenuItem miRays = Field<ToolStripMenuItem> (form, "miRays");
-                Handler (form, "DropDownOpening_miRays", miRays, EventArgs.Empty);
+                Call (form, "DropDownOpening_miRays", miRays, EventArgs.Empty);
                 ToolStripItemCollection items = miRays.DropDownItems;
                 for (int i = 0; i < items.Count; i++)
                 {

@@ -1,11 +1,10 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using GeometricOptics;
 using MoveGraphLibrary;
 using Xunit;
+using static GeometricOptics.Tests.WindowReach;
 
 namespace GeometricOptics.Tests
 {
@@ -13,12 +12,6 @@ namespace GeometricOptics.Tests
     // range or not a number is refused with a message box and the dialog stays; their layout is kept for the next time
     public class ValueDialogsTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static object Field (Form form, string name)
-        {
-            return (form.GetType ().GetField (name, Private).GetValue (form));
-        }
         // the caption of the message box that the action showed (closed at once by a timer), or null if none
         static string MessageShown (Form form, Action action)
         {
@@ -37,10 +30,10 @@ namespace GeometricOptics.Tests
         // types the text into the dialog's text box and presses Enter there
         static string Enter (Form form, string text)
         {
-            TextBox textbox = (TextBox) Field (form, form is Form_Set_Value ? "textboxValue" : "textboxNewValue");
+            TextBox textbox = Field<TextBox> (form, form is Form_Set_Value ? "textboxValue" : "textboxNewValue");
             textbox.Text = text;
             string handler = form is Form_Set_Value ? "KeyPress_textboxValue" : "KeyPress_textboxNewValue";
-            return (MessageShown (form, () => form.GetType ().GetMethod (handler, Private).Invoke (form, new object [] { textbox, new KeyPressEventArgs ('\r') })));
+            return (MessageShown (form, () => Call (form, handler, textbox, new KeyPressEventArgs ('\r'))));
         }
 
         [Theory]
@@ -61,19 +54,8 @@ namespace GeometricOptics.Tests
                 Assert.Equal (DialogResult.None, form.DialogResult);
                 Assert.Null (Enter (form, good));
                 Assert.Equal (DialogResult.OK, form.DialogResult);
-                Assert.Equal (expected, (double) form.GetType ().GetProperty ("NewValue").GetValue (form));
+                Assert.Equal (expected, (double) Prop (form, "NewValue"));
             }
-        }
-
-        static void Mouse (Form form, string handler, MouseButtons button, Point pt)
-        {
-            typeof (Control).GetMethod (handler, Private).Invoke (form, new object [] { new MouseEventArgs (button, 1, pt.X, pt.Y, 0) });
-        }
-        static void Drag (Form form, Point ptFrom, Point ptTo)
-        {
-            Mouse (form, "OnMouseDown", MouseButtons.Left, ptFrom);
-            Mouse (form, "OnMouseMove", MouseButtons.Left, ptTo);
-            Mouse (form, "OnMouseUp", MouseButtons.Left, ptTo);
         }
 
         [Fact]
@@ -82,12 +64,12 @@ namespace GeometricOptics.Tests
             using (Form_Set_Position form = new Form_Set_Position (new PointF (200, 150), "Set position", 30, 800, 30, 600, "F2", Point.Empty))
             {
                 form.Show ();
-                Point ptOK = Point.Round (Auxi_Geometry.Middle (((Button_Text) Field (form, "btnOK")).RectAround));
-                Action clickOK = () => { Mouse (form, "OnMouseDown", MouseButtons.Left, ptOK); Mouse (form, "OnMouseUp", MouseButtons.Left, ptOK); };
-                ((TextBox) Field (form, "textboxY")).Text = "700";
+                Point ptOK = Point.Round (Auxi_Geometry.Middle (Field<Button_Text> (form, "btnOK").RectAround));
+                Action clickOK = () => Click (form, ptOK);
+                Field<TextBox> (form, "textboxY").Text = "700";
                 Assert.Equal ("Wrong Y value", MessageShown (form, clickOK));
                 Assert.Equal (DialogResult.None, form.DialogResult);
-                ((TextBox) Field (form, "textboxY")).Text = "45.5";
+                Field<TextBox> (form, "textboxY").Text = "45.5";
                 Assert.Null (MessageShown (form, clickOK));
                 Assert.Equal (DialogResult.OK, form.DialogResult);
                 Assert.Equal (new PointF (200, 45.5f), form.NewValue);
@@ -110,7 +92,7 @@ namespace GeometricOptics.Tests
             using (Form form = create ())
             {
                 form.Show ();
-                Control_FreeComment cc = (Control_FreeComment) Field (form, "ccNewValue");
+                Control_FreeComment cc = Field<Control_FreeComment> (form, "ccNewValue");
                 Point ptBox0 = cc.Control.Location;
                 PointF ptComment0 = cc.Comment.Location;
                 Point ptFrame = new Point (ptBox0.X - 2, ptBox0.Y + 5);
@@ -127,7 +109,7 @@ namespace GeometricOptics.Tests
             using (Form form = create ())
             {
                 form.Show ();
-                Control_FreeComment cc = (Control_FreeComment) Field (form, "ccNewValue");
+                Control_FreeComment cc = Field<Control_FreeComment> (form, "ccNewValue");
                 Assert.Equal (ptBox, cc.Control.Location);
                 Assert.Equal (ptComment, cc.Comment.Location);
             }
@@ -140,9 +122,9 @@ namespace GeometricOptics.Tests
             using (Form form = new Form_NewValue_FromRange (400, "Set radius", 100, 900, "F2", Point.Empty))
             {
                 form.Show ();
-                ((ToolStripMenuItem) Field (form, "miModify_Info")).PerformClick ();
+                Field<ToolStripMenuItem> (form, "miModify_Info").PerformClick ();
                 Assert.Single (form.OwnedForms);
-                ContextMenuStrip menu = (ContextMenuStrip) Field (form, "menuOnControl");
+                ContextMenuStrip menu = Field<ContextMenuStrip> (form, "menuOnControl");
                 menu.Show (form, Point.Empty);
                 menu.Close ();
                 Assert.Empty (form.OwnedForms);
