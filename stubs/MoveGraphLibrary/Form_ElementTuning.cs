@@ -28,6 +28,13 @@ namespace MoveGraphLibrary
             Controls.Add (panel);
         }
 
+        // closes an element's tuning window, if it is open
+        public static void Close (ref Form_ElementTuning form)
+        {
+            if (form != null && !form.IsDisposed) form.Close ();
+            form = null;
+        }
+
         Button AddButton (string text, EventHandler click)
         {
             Button btn = new Button ();

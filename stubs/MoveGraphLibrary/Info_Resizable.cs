@@ -105,8 +105,7 @@ namespace MoveGraphLibrary
         }
         public void CloseTuningForm ()
         {
-            if (formTuning != null && !formTuning.IsDisposed) formTuning.Close ();
-            formTuning = null;
+            Form_ElementTuning.Close (ref formTuning);
         }
 
         public void IntoRegistry (RegistryKey regkey, string strAdd)

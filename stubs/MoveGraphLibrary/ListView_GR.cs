@@ -220,8 +220,7 @@ namespace MoveGraphLibrary
         }
         public void CloseTuningForm ()
         {
-            if (formTuning != null && !formTuning.IsDisposed) formTuning.Close ();
-            formTuning = null;
+            Form_ElementTuning.Close (ref formTuning);
         }
 
         // the values: position and size, fonts, colours, grid, numbers of columns, rows and underlined rows,
