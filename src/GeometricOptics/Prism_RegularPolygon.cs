@@ -646,8 +646,8 @@ namespace GeometricOptics
                         && Convert.ToInt32(incoming[0]) >= m_version - 1)
                     {
                         ClientSize = Auxi_Convert.ToSize(incoming, 1);
-                        fntSelected = Auxi_Convert.ToFont(incoming, 3);
-                        iIndexCase = Convert.ToInt32(incoming[6]);
+                        Font fnt = Auxi_Convert.ToFont(incoming, 3);
+                        int iCase = Convert.ToInt32(incoming[6]);
 
                         info = Info_Resizable.FromRegistry(this, mover, rk, "Info");
                         numVertices = NumericUpDown_GR.FromRegistry(this, mover, rk, "numVertices");
@@ -655,10 +655,11 @@ namespace GeometricOptics
                         flash_light = Flashlight.FromRegistry(this, mover, rk, "1");
                         listPrism = ListView_GR.FromRegistry(this, mover, rk, "listPrism");
 
-                        if (fntSelected == null || info == null || numVertices == null
+                        if (fnt == null || info == null || numVertices == null
                             || prism == null || flash_light == null || listPrism == null)
                             return; // use default
-                        IndexCase(iIndexCase); // color of ray
+                        fntSelected = fnt;
+                        IndexCase(iCase); // color of ray
 
                         bRestored = true;
                     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using Microsoft.Win32;
 using MoveGraphLibrary;
 using Xunit;
 using static GeometricOptics.Tests.WindowReach;
@@ -66,6 +67,27 @@ namespace GeometricOptics.Tests
                 Assert.Equal (8, Field<NumericUpDown_GR> (form, "numVertices").Value);
                 Assert.Equal (new PointF (540, 340), Field<Polygon_Regular> (form, "prism").Center);
             }
+        }
+
+        // a view that can be restored only in part opens in the default view, with the diamond that the view shows:
+        // the glass of the saved view is not kept for the next opening
+        [Fact]
+        public void ViewRestoredInPartKeepsTheGlassItShows ()
+        {
+            using (Form_Prism_RegularPolygon form = Open<Form_Prism_RegularPolygon> ())
+            {
+                Click (form, "Click_miGlass_Violet");
+                form.Close ();
+            }
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey (Form_Main.strRegKey + "Form_Prism_RegularPolygon", true))
+                key.DeleteValue ("ListView_GR_listPrism");
+            for (int i = 0; i < 2; i++)
+                using (Form_Prism_RegularPolygon form = new Form_Prism_RegularPolygon ())
+                {
+                    form.Show ();
+                    Assert.Equal ("2.420", Values (form) [2]);
+                    form.Close ();
+                }
         }
     }
 }
