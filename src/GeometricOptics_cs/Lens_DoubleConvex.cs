@@ -450,7 +450,7 @@ namespace GeometricOptics
             get { return lens_R.SymmetricWithPairedLens; }
             set
             {
-                bool v = !lens_R.SymmetricWithPairedLens;
+                bool v = value;
                 lens_R.SymmetricWithPairedLens= v;
                 lens_L.SymmetricWithPairedLens = v;
                 if( v )
