@@ -352,8 +352,8 @@ namespace GeometricOptics
         {
             get 
             {
-                PointF[] prec = new PointF[5];
-                prec[0] = ptA;
+                PointF[] pts = new PointF[5];
+                pts[0] = ptA;
                 PointF pt = PointF.Empty;
                 Auxi_Geometry.Line_Crossing(ptA,
                                     Auxi_Geometry.Angle(ptC, ptA) + halfPI,
@@ -362,8 +362,8 @@ namespace GeometricOptics
                                     out pt
                                     );
 
-                prec[1] = pt;
-                prec[2] = ptD;
+                pts[1] = pt;
+                pts[2] = ptD;
 
                 Auxi_Geometry.Line_Crossing(ptB,
                                     Auxi_Geometry.Angle(ptC, ptB) + halfPI,
@@ -372,10 +372,10 @@ namespace GeometricOptics
                                     out pt
                                     );
 
-                prec[3] = pt;
-                prec[4] = ptB;
+                pts[3] = pt;
+                pts[4] = ptB;
 
-                return prec;
+                return pts;
             }        
         }
 
@@ -970,26 +970,26 @@ namespace GeometricOptics
 		{
 			// Круговая окружность задается своим центром
 			//
-			float crv = Convert.ToSingle (m_radiusCurvature);
+			float radius = Convert.ToSingle (m_radiusCurvature);
 			RectangleF rectShere = new RectangleF (
-				ptC.X - crv, 
-				ptC.Y - crv, 
-				2 * crv, 
-				2 * crv
+				ptC.X - radius, 
+				ptC.Y - radius, 
+				2 * radius, 
+				2 * radius
 				);
 
-			GraphicsPath prec = new GraphicsPath ();
+			GraphicsPath gpath = new GraphicsPath ();
 
-			prec.AddArc (
+			gpath.AddArc (
 				rectShere, 
 				- Convert.ToSingle (Auxi_Convert.RadianToDegree (m_angle + alpha)),
 				Convert.ToSingle (Auxi_Convert.RadianToDegree (2 * alpha))
 				);
-			prec.AddLine (ptB, ptA);
+			gpath.AddLine (ptB, ptA);
 
-			grfx.FillPath (m_brush, prec);
+			grfx.FillPath (m_brush, gpath);
 
-			prec.Reset ();
+			gpath.Reset ();
 
 			if (bShow_nameA)
 			{
@@ -1091,18 +1091,18 @@ namespace GeometricOptics
 
         public RectangleF RectAround_withAuxi()
         {
-            RectangleF pr = RectAround;
+            RectangleF rect = RectAround;
             SizeF sz = LettersSize;
 
             if (bShow_Axis)
             {
-                pr = RectangleF.Union(pr, Auxi_Geometry.RectangleAroundPoints(BasicPoints));
+                rect = RectangleF.Union(rect, Auxi_Geometry.RectangleAroundPoints(BasicPoints));
             }
             if (bShow_nameA)
             {
-                pr = RectangleF.Union
+                rect = RectangleF.Union
                     (
-                            pr, 
+                            rect, 
                             Auxi_Geometry.RectangleAroundPoints(
                             Auxi_Geometry.TextGeometry(
                                 sz,
@@ -1115,9 +1115,9 @@ namespace GeometricOptics
             }
             if (bShow_nameB)
             {
-                pr = RectangleF.Union
+                rect = RectangleF.Union
                     (
-                            pr, 
+                            rect, 
                             Auxi_Geometry.RectangleAroundPoints(
                             Auxi_Geometry.TextGeometry(
                                 sz,
@@ -1130,9 +1130,9 @@ namespace GeometricOptics
             }
             if (bShow_nameC)
             {
-                pr = RectangleF.Union
+                rect = RectangleF.Union
                     (
-                            pr, 
+                            rect, 
                             Auxi_Geometry.RectangleAroundPoints(
                             Auxi_Geometry.TextGeometry(
                                 sz,
@@ -1145,9 +1145,9 @@ namespace GeometricOptics
             }
             if (bShow_nameD)
             {
-                pr = RectangleF.Union
+                rect = RectangleF.Union
                     (
-                            pr, 
+                            rect, 
                             Auxi_Geometry.RectangleAroundPoints(
                             Auxi_Geometry.TextGeometry(
                                 sz,
@@ -1160,9 +1160,9 @@ namespace GeometricOptics
             }
             if (bShow_nameM)
             {
-                pr = RectangleF.Union
+                rect = RectangleF.Union
                     (
-                            pr, 
+                            rect, 
                             Auxi_Geometry.RectangleAroundPoints(
                             Auxi_Geometry.TextGeometry(
                                 sz,
@@ -1174,7 +1174,7 @@ namespace GeometricOptics
                     );
             }
 
-            return pr;
+            return rect;
         }
 
         /// <summary>
@@ -1213,11 +1213,11 @@ namespace GeometricOptics
         {
             float nodeRadius = (bReconfigurable)? Convert.ToSingle(Math.Pow(2,2)) : 0;
 
-            CoverNode[] cover_prec = new CoverNode[5];
+            CoverNode[] nodes = new CoverNode[5];
 
-            cover_prec[0] = new CoverNode(0, ptA, nodeRadius);
-            cover_prec[1] = new CoverNode(1, ptB, nodeRadius);
-            cover_prec[2] = new CoverNode(2, ptD, nodeRadius);
+            nodes[0] = new CoverNode(0, ptA, nodeRadius);
+            nodes[1] = new CoverNode(1, ptB, nodeRadius);
+            nodes[2] = new CoverNode(2, ptD, nodeRadius);
 
             PointF pt2 = Auxi_Geometry.PointToPoint(ptD, m_angle + PI, 2 * m_radiusCurvature);
 
@@ -1229,7 +1229,7 @@ namespace GeometricOptics
             };
 
 
-            cover_prec[3] = new CoverNode(3,
+            nodes[3] = new CoverNode(3,
                                             ptArr,
                                             Behaviour.Transparent
                                           );
@@ -1237,14 +1237,14 @@ namespace GeometricOptics
 
             if (base.Movable)
             {
-                cover_prec[4] = new CoverNode(4, ptC, m_radiusCurvature, Cursors.SizeAll);
+                nodes[4] = new CoverNode(4, ptC, m_radiusCurvature, Cursors.SizeAll);
             }
             else
             {
-                cover_prec[4] = new CoverNode(4, ptC, m_radiusCurvature, Cursors.NoMove2D);
+                nodes[4] = new CoverNode(4, ptC, m_radiusCurvature, Cursors.NoMove2D);
             }
 
-            cover = new Cover(cover_prec);
+            cover = new Cover(nodes);
 
 
             if (ptC.Y == ptM.Y)
@@ -1321,13 +1321,13 @@ namespace GeometricOptics
 		{
 			// соответствующим образом корректируются координаты
 			// всех точек объекта
-			Size prec = new Size(dx, dy);
+			Size size = new Size(dx, dy);
 
-			ptA += prec;
-			ptB += prec;
-			ptC += prec;
-			ptD += prec;
-			ptM += prec;
+			ptA += size;
+			ptB += size;
+			ptC += size;
+			ptD += size;
+			ptM += size;
 
             if (lensPaired != null)
             {
@@ -1348,13 +1348,13 @@ namespace GeometricOptics
         {
             // соответствующим образом корректируются координаты
             // всех точек объекта
-            Size prec = new Size(dx, dy);
+            Size size = new Size(dx, dy);
 
-            ptA += prec;
-            ptB += prec;
-            ptC += prec;
-            ptD += prec;
-            ptM += prec;
+            ptA += size;
+            ptB += size;
+            ptC += size;
+            ptD += size;
+            ptM += size;
 
             DefineCover();
         }
@@ -1377,11 +1377,11 @@ namespace GeometricOptics
             {
                 if (iNode == 0 || iNode == 1)
                 {
-                    PointF FooLocate = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
+                    PointF ptEnd = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
 
-                    AdjustCursorPosition(FooLocate);
+                    AdjustCursorPosition(ptEnd);
 
-                    SetDiameter_forFixedThickness = 2 * Auxi_Geometry.Distance(FooLocate, ptM);
+                    SetDiameter_forFixedThickness = 2 * Auxi_Geometry.Distance(ptEnd, ptM);
 
                     if (lensPaired != null)
                     {
@@ -1394,11 +1394,11 @@ namespace GeometricOptics
                 else if (iNode == 2)
                 {
 
-                    PointF FooLocate = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
+                    PointF ptEnd = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
 
-                    AdjustCursorPosition(FooLocate);
+                    AdjustCursorPosition(ptEnd);
 
-                    Thickness = Auxi_Geometry.Distance(FooLocate, ptM);
+                    Thickness = Auxi_Geometry.Distance(ptEnd, ptM);
 
                     if (lensPaired != null && bSymmetricWithPairedLens)
                     {
