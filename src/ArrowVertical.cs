@@ -493,7 +493,7 @@ namespace GeometricOptics
 			try
 			{
 				string[] strs = (string[])regkey.GetValue(nameMain + strAdd);
-				if(frm != null && mvr != null && strs != null && strs.Length == 11 && Convert.ToInt32(strs[0]) == 801)
+				if(frm != null && mvr != null && strs != null && strs.Length == 11 && Convert.ToInt32(strs[0]) == m_version)
 				{
 					ArrowVertical av = new ArrowVertical(frm, mvr, Auxi_Convert.ToPointF(strs,1), Convert.ToSingle(strs[3]),
 						Auxi_Convert.ToColor(strs,4), Convert.ToSingle(strs[8]));

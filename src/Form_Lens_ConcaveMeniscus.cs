@@ -810,7 +810,7 @@ namespace GeometricOptics
                if (res != null && res.Length == 6)
                {
                   int nVersion = System.Convert.ToInt32(res[0]);
-                  if (nVersion == 801)
+                  if (nVersion == m_version)
                   {
                      this.ClientSize= Auxi_Convert.ToSize(res, 1);
                      fntSelected = Auxi_Convert.ToFont(res, 3);

@@ -758,7 +758,7 @@ System.Drawing.Drawing2D.DashStyle.Dash;
 
         private void SetRaysNumber(int nRays)
         {
-        	nRays = Math.Min(Math.Max(2, nRays), 8);
+        	nRays = Math.Min(Math.Max(ParallelRaysSource.MinimumRays, nRays), ParallelRaysSource.MaximumRays);
         	
             sourceRays.RaysNumber = nRays;
 

@@ -860,7 +860,7 @@ namespace GeometricOptics
             if(rk != null)
             {
                string[] arrSaved = (string[])rk.GetValue(nameMain);
-               if(arrSaved != null && arrSaved.Length == 19 && Convert.ToInt32(arrSaved[0]) == 801)
+               if(arrSaved != null && arrSaved.Length == 19 && Convert.ToInt32(arrSaved[0]) == m_version)
                {
                   this.ClientSize = MoveGraphLibrary.Auxi_Convert.ToSize(arrSaved, 1);
 

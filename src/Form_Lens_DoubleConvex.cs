@@ -656,7 +656,7 @@ namespace GeometricOptics
 		// ------------------------------------------
 		private void SetRaysNumber(int nRays)
 		{
-			nRays= Math.Min(Math.Max(2, nRays), 8);
+			nRays= Math.Min(Math.Max(ParallelRaysSource.MinimumRays, nRays), ParallelRaysSource.MaximumRays);
 
 			// Число меняет все минимальные длины
 			sourceRays.RaysNumber= nRays;
@@ -785,7 +785,7 @@ namespace GeometricOptics
 					string[] str= (string[])rKey.GetValue(nameMain);
 
 					if(str != null && str.Length == 6
-					&& Convert.ToInt32(str[0]) == 801)
+					&& Convert.ToInt32(str[0]) == m_version)
 					{ // Размер
 						ClientSize= Auxi_Convert.ToSize(str, 1); // 1,2 - Размер
 						fntSelected= Auxi_Convert.ToFont(str, 3);

@@ -901,7 +901,7 @@ namespace GeometricOptics {
 
 				if( rk != null ) {
 					string[] strs = ( string[] )rk.GetValue( nameMain );
-					if( strs != null && strs.Length == 19 && Convert.ToInt32( strs[ 0 ] ) == 801 ) {
+					if( strs != null && strs.Length == 19 && Convert.ToInt32( strs[ 0 ] ) == m_version ) {
 						ClientSize = Auxi_Convert.ToSize( strs, 1 );
 						fntSelected = Auxi_Convert.ToFont( strs, 3 );
 						penRay = Auxi_Convert.ToPen( strs, 6 );

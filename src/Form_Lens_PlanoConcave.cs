@@ -751,7 +751,7 @@ namespace GeometricOptics {
                     string[] Paras = (string[])RK.GetValue(nameMain);
                     if (Paras != null) {
                         if (Paras.Length == 7)                                  // новая структура
-                            if (Convert.ToInt32(Paras[0]) == 801) {
+                            if (Convert.ToInt32(Paras[0]) == m_version) {
                                 ClientSize = Auxi_Convert.ToSize(Paras, 1);
                                 fntSelected = Auxi_Convert.ToFont(Paras, 3);
                                 bLensShortSidesAbsorption = Convert.ToBoolean(Paras[6]);

@@ -746,7 +746,7 @@ namespace GeometricOptics
 					string [] arFormParams=(string [])rkey.GetValue(nameMain);
 					if(arFormParams!=null
 						&& arFormParams.Length==12
-						&& Convert.ToInt32(arFormParams[0])==801 )
+						&& Convert.ToInt32(arFormParams[0])==m_version )
 					{
 						ClientSize=Auxi_Convert.ToSize(arFormParams,1);
 

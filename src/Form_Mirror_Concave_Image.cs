@@ -924,7 +924,7 @@ namespace GeometricOptics {
 				rk = Registry.CurrentUser.OpenSubKey(regkey);
 				if(rk != null) {
 					string[] astrVal = (string[])rk.GetValue(nameMain);
-					if(astrVal != null && astrVal.Length == 19 && Convert.ToInt32(astrVal[0]) == 801) {
+					if(astrVal != null && astrVal.Length == 19 && Convert.ToInt32(astrVal[0]) == m_version) {
 						ClientSize = Auxi_Convert.ToSize(astrVal, 1);
 						fntSelected = Auxi_Convert.ToFont(astrVal, 3);
 						penRay = Auxi_Convert.ToPen(astrVal, 6);

@@ -415,7 +415,7 @@ namespace GeometricOptics
 				rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(s);
 				if(rk != null) {
 					string[] main = (string[])rk.GetValue(nameMain);
-					if((main != null) && (main.Length==6) && (Convert.ToInt32(main[0])==801)) {
+					if((main != null) && (main.Length==6) && (Convert.ToInt32(main[0])==m_version)) {
 						ClientSize = Auxi_Convert.ToSize(main, 1);
 						fntSelected = Auxi_Convert.ToFont(main, 3);
 						info = Info_Resizable.FromRegistry(this, mover, rk, "Info");

@@ -564,7 +564,7 @@ namespace GeometricOptics
 				if ( regKey != null )   // this application was there
 				{
 					string[] strArr = (string[])regKey.GetValue( nameMain ) ;
-					if ( strArr != null  &&  strArr.Length == 6  &&  Convert.ToInt32( strArr[0] ) == 802 )
+					if ( strArr != null  &&  strArr.Length == 6  &&  Convert.ToInt32( strArr[0] ) == m_version )
 					{
 						ClientSize = Auxi_Convert.ToSize( strArr, 1 ) ;
 						fntSelected  = Auxi_Convert.ToFont( strArr, 3 ) ;

@@ -500,7 +500,7 @@ namespace GeometricOptics {
                 regKey = Registry.CurrentUser.OpenSubKey(keyWhole);
                 if(regKey != null) {
                     string[] strData = regKey.GetValue(Form_SphericalAberration.nameMain) as string[];
-                    if(strData != null && strData.Length == 14 && Convert.ToInt32(strData[0]) == 801) {
+                    if(strData != null && strData.Length == 14 && Convert.ToInt32(strData[0]) == this.m_version) {
                         this.ClientSize = Auxi_Convert.ToSize(strData, 1);
                         this.fntSelected = Auxi_Convert.ToFont(strData, 3);
                         this.penRay.Color = Auxi_Convert.ToColor(strData, 6);

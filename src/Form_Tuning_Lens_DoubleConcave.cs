@@ -1505,7 +1505,7 @@ namespace GeometricOptics
                     if (forRegistry != null && forRegistry.Length == 9)
                     {
                         int ver = Convert.ToInt32(forRegistry[0]);
-                        if (ver == 801)
+                        if (ver == m_version)
                         {
                             ClientSize = Auxi_Convert.ToSize(forRegistry, 1);
                             fntSelected = Auxi_Convert.ToFont(

@@ -963,7 +963,7 @@ namespace GeometricOptics
                     if (strMain != null)
                     {
                         if (strMain.Length == 9 &&
-                            Convert.ToInt32(strMain[0]) == 801)
+                            Convert.ToInt32(strMain[0]) == m_version)
                         {
                             ClientSize = Auxi_Convert.ToSize(strMain, 1);
                             fntSelected = Auxi_Convert.ToFont(strMain, 3);

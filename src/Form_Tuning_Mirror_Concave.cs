@@ -1596,7 +1596,7 @@ namespace GeometricOptics
                     string[] info_main = (string[])key.GetValue(nameMain);
                     // version 801, main information
                     if (info_main != null &&
-                        info_main.Length == 9 && Convert.ToInt32(info_main[0]) == 801)
+                        info_main.Length == 9 && Convert.ToInt32(info_main[0]) == m_version)
                     {
                         ClientSize = Auxi_Convert.ToSize(info_main, 1);
                         fntSelected = Auxi_Convert.ToFont(info_main, 3);

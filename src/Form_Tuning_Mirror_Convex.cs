@@ -1035,7 +1035,7 @@ namespace GeometricOptics
                 {
                     // Main.
                     String[] str = (String[])rk.GetValue(nameMain);
-                    if (str != null && str.Length == 9 && Convert.ToInt32(str[0]) == 801)
+                    if (str != null && str.Length == 9 && Convert.ToInt32(str[0]) == this.m_version)
                     {
                         this.ClientSize = Auxi_Convert.ToSize(str, 1);
                         this.fntSelected = Auxi_Convert.ToFont(str, 3); this.fntLettersInCells = Auxi_Convert.ToFont(str, 6);

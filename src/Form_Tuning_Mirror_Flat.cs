@@ -611,7 +611,7 @@ namespace GeometricOptics {
         rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regKey);
         if (rk != null) {
           string[] m = (string[])rk.GetValue(nameMain);
-          if (m != null && m.Length == 9 && System.Convert.ToInt32(m[0]) == 801) {
+          if (m != null && m.Length == 9 && System.Convert.ToInt32(m[0]) == this.m_version) {
             this.ClientSize = Convert.ToSize(m, 1);
             this.fntSelected = Convert.ToFont(m, 3);
             this.fntLettersInCells = Convert.ToFont(m, 6);

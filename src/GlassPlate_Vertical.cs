@@ -183,7 +183,7 @@ public class GlassPlate_Vertical: GraphicalObject {
 	  new CoverNode(7, m_ptsCorner[3], m_ptsCorner[2], padVertically, Cursors.SizeNS),
 
       // plus inner area
-      new CoverNode(8, m_ptsCorner)
+      new CoverNode(Node_FullArea, m_ptsCorner)
     };
 
     // set new cover

@@ -850,7 +850,7 @@ namespace GeometricOptics
             try
             {
                 string[] st = (string[])regkey.GetValue(nameMain + strAdd);
-                if (frm != null && mvr != null && (st != null) && (st.Length == 46) && (Convert.ToInt32(st[0]) == 801))
+                if (frm != null && mvr != null && (st != null) && (st.Length == 46) && (Convert.ToInt32(st[0]) == m_version))
                 {
                     Lens_DoubleConcave lensObj = 
                         new Lens_DoubleConcave(frm, mvr, Auxi_Convert.ToPointF(st, 1),

@@ -556,7 +556,7 @@ namespace GeometricOptics
       new CoverNode( //    1    MOVING EDGE POINT B
        1, ptB, ptE, nodeMove ), 
       new CoverNode( //    2    MOVING MIDDLE POINT M - > SAGITTA
-       2, ptM, ( bReconfigurable && bSagittaDirectChange ) ? nodeMove : 0f ),
+       Node_ptM, ptM, ( bReconfigurable && bSagittaDirectChange ) ? nodeMove : 0f ),
       new CoverNode( //    3    LINE OF SYMMETRY
        3, ptM, ptN, nodeMove ),
 
@@ -615,7 +615,7 @@ namespace GeometricOptics
           angleStart_moveAllowed_Deg = Auxi_Convert.RadianToDegree( m_angle -  Math.PI/2 );
          }
      }
-     else if ( iNode == 2 ) 
+     else if ( iNode == Node_ptM ) 
      {
       ptPressed = ptM;          
       ptEndIn = ptH.PointToPoint( m_angle, minSagitta );
@@ -699,7 +699,7 @@ namespace GeometricOptics
        ptE = ptC.PointToPoint( m_angle - alpha, radOuter );
       }
 
-      else if ( iNode == 2 )
+      else if ( iNode == Node_ptM )
       {
        ptM = ptNear = Auxi_Geometry.NearestPointOnSegment( ptMouse, ptEndIn, ptEndOut );
        AdjustCursorPosition( ptNear );

@@ -953,7 +953,7 @@ namespace GeometricOptics
             CoverNode[] nodes = new CoverNode[8];
             nodes[0] = new CoverNode(0, ptA, ptG, rngLens);//границы рабочего пространства
             nodes[1] = new CoverNode(1, ptB, ptE, rngLens);
-            nodes[2] = new CoverNode(2, ptM, (bReconfigurable && bSagittaDirectChange)? rngLens : 0.0f);
+            nodes[2] = new CoverNode(Node_ptM, ptM, (bReconfigurable && bSagittaDirectChange)? rngLens : 0.0f);
             nodes[3] = new CoverNode(3, ptM, ptN, rngLens);
             double angleA = m_angle - alpha;
             double angleB = m_angle + alpha;
@@ -1009,7 +1009,7 @@ namespace GeometricOptics
                         angleStart_moveAllowed_Deg = Auxi_Convert.RadianToDegree(m_angle + angleMinDiameter);
                     }
                 }
-                else if (iNode == 2)//ptM
+                else if (iNode == Node_ptM)//ptM
                 {
                     ptPressed = ptM;
                     ptEndIn = Auxi_Geometry.PointToPoint(ptH, m_angle, minSagitta);
@@ -1104,7 +1104,7 @@ namespace GeometricOptics
                     ptG = Auxi_Geometry.PointToPoint(ptC, m_angle - alpha, radBack);
                     ptE = Auxi_Geometry.PointToPoint(ptC, m_angle + alpha, radBack);
                 }//--else if (iNode == 1)
-                else if (iNode == 2)//полюс
+                else if (iNode == Node_ptM)//полюс
                 {
                     PointF pointOnArc;
                     ptM = pointOnArc = Auxi_Geometry.NearestPointOnSegment(ptMouse, ptEndIn, ptEndOut);
@@ -1119,7 +1119,7 @@ namespace GeometricOptics
                     ptG = Auxi_Geometry.PointToPoint(ptC, m_angle - alpha, radBack);
                     ptE = Auxi_Geometry.PointToPoint(ptC, m_angle + alpha, radBack);
                     ptN = Auxi_Geometry.PointToPoint(ptC, m_angle, radBack);
-                }//---else if (iNode == 2)
+                }//---else if (iNode == Node_ptM)
                 else if (iNode == 3)//задняя
                 {
                     PointF pointOnArc;

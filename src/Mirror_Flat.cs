@@ -249,7 +249,7 @@ public class Mirror_Flat: GraphicalObject {
       new CoverNode(5, pts[1], pts[2], padEnds, crsLength),
       new CoverNode(6, pts[0], pts[1], padFaces, crsThickness),
       new CoverNode(7, pts[3], pts[2], padFaces, crsThickness),
-      new CoverNode(8, pts) });
+      new CoverNode(Node_Body, pts) });
 
     if (!Movable) {
       cover.SetNodeCursor(Node_Body, Cursors.NoMove2D);

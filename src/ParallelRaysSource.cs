@@ -366,7 +366,7 @@ namespace GeometricOptics
 			try
 			{
 				string[] strs = (string[])regkey.GetValue(nameMain + strAdd);
-				if (frm != null && mvr != null && strs != null && strs.Length == 9 && Convert.ToInt32(strs[0]) == 801)
+				if (frm != null && mvr != null && strs != null && strs.Length == 9 && Convert.ToInt32(strs[0]) == m_version)
 				{
 					ParallelRaysSource src = new ParallelRaysSource(frm, mvr, Auxi_Convert.ToPointF(strs, 1),
 						Auxi_Convert.ToPointF(strs, 3), Convert.ToInt32(strs[5]));
