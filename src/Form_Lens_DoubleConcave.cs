@@ -285,7 +285,7 @@ System.Drawing.Drawing2D.DashStyle.Dash;
                 nRays = m_Rays[i].Count;
                 if (nRays >= 2)
                 {
-                    listPoints = m_Rays[i] as List<PointF>;
+                    listPoints = m_Rays[i];
                     for (int j = 0; j < nRays - 1; j++) //solid segments.
                     {
                         g.DrawLine(penRay, listPoints[j], listPoints[j + 1]);

@@ -598,7 +598,7 @@ namespace GeometricOptics
       public void ListRaysUpdate()
       {
          // Distance from lens center, height.
-         distArrow = (float)Math.Abs(lens.Location.X - arrow.Location.X);
+         distArrow = Math.Abs(lens.Location.X - arrow.Location.X);
          hArrow = arrow.Height;
          listRays.Subitem(0, 1, distArrow.ToString("F2"));
          listRays.Subitem(0, 2, hArrow.ToString("F2"));

@@ -119,7 +119,7 @@ namespace GeometricOptics
 
 			// Информация
 			info= new Info_Resizable(this, mover,
-				new PointF((float)spaces.FormSideSpace, (float)spaces.FormTopSpace), txtInfo, fntSelected);
+				new PointF((float)spaces.FormSideSpace, spaces.FormTopSpace), txtInfo, fntSelected);
 			info.BackColor= Color.LightYellow;
 		
 			// Линза

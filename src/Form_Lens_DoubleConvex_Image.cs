@@ -111,7 +111,7 @@ namespace GeometricOptics {
 
 			this.ClientSize = new Size( 1200, 650 );
 
-			this.info = new Info_Resizable( this, this.mover, new PointF( ( float )spaces.FormSideSpace, ( float )spaces.FormTopSpace ), this.txtInfo, fntSelected );
+			this.info = new Info_Resizable( this, this.mover, new PointF( ( float )spaces.FormSideSpace, spaces.FormTopSpace ), this.txtInfo, fntSelected );
 			this.info.BackColor = Color.LightYellow;
 
 			this.lens = new Lens_DoubleConvex( this, this.mover, new PointF( 700.0F, 320.0F ), 255.0, 240.0, 0.0, Color.LightBlue );

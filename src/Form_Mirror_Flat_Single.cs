@@ -72,7 +72,7 @@ public partial class Form_Mirror_Flat_Single : Form
       listParams.OptimalWidth();
       float widthCol1 = listParams.ColumnsWidth[1]*3/2;
       listParams.SetColumnWidth(1, widthCol1);
-      listParams.Width = (float)listParams.ColumnsSumWidth + 16;
+      listParams.Width = listParams.ColumnsSumWidth + 16;
       listParams.ShowVerGrid = true;
       listParams.UnderlinedItems = new int[] {2,4};
       listParams.SetComment(Side.Bottom, SideAlignment.Left, 4, "All angles are in degrees",

@@ -513,8 +513,8 @@ namespace GeometricOptics
         {
             float frad_L = Convert.ToSingle(radius_L);
             float frad_R = Convert.ToSingle(radius_R);
-            RectangleF rectgonL = new RectangleF((float)ptCL.X - frad_L, (float)ptCL.Y - frad_L, 2 * frad_L, 2 * frad_L);
-            RectangleF rectgonR = new RectangleF((float)ptCR.X - frad_R, (float)ptCR.Y - frad_R, 2 * frad_R, 2 * frad_R);
+            RectangleF rectgonL = new RectangleF(ptCL.X - frad_L, ptCL.Y - frad_L, 2 * frad_L, 2 * frad_L);
+            RectangleF rectgonR = new RectangleF(ptCR.X - frad_R, ptCR.Y - frad_R, 2 * frad_R, 2 * frad_R);
             GraphicsPath gpath = new GraphicsPath();
             gpath.AddArc(rectgonL, -(float)Auxi_Convert.RadianToDegree(m_angle + alpha_L), (float)Auxi_Convert.RadianToDegree(2 * alpha_L));
             gpath.AddArc(rectgonR, -Convert.ToSingle(Auxi_Convert.RadianToDegree(m_angle + Math.PI + alpha_R)), (float)Auxi_Convert.RadianToDegree(2 * alpha_R));

@@ -297,7 +297,7 @@ namespace GeometricOptics
             else
             {
                 d_image = (float)(1.0 / (1.0 / ff - 1f / d_object));
-                h_image = (float)(-h_object * d_image / d_object);
+                h_image = -h_object * d_image / d_object;
             }
 
             return bRes;
@@ -450,10 +450,9 @@ namespace GeometricOptics
             get { return lens_R.SymmetricWithPairedLens; }
             set
             {
-                bool v = value;
-                lens_R.SymmetricWithPairedLens= v;
-                lens_L.SymmetricWithPairedLens = v;
-                if( v )
+                lens_R.SymmetricWithPairedLens= value;
+                lens_L.SymmetricWithPairedLens = value;
+                if( value )
                     lens_L.Thickness = lens_R.Thickness;
             }
         }
