@@ -332,7 +332,7 @@ namespace GeometricOptics
           ptMouse_Up = e.Location;
           double distToUp = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
           //
-          if (mover.Release(out int iNodeCatched, out int distNode))
+          if (mover.Release(out int iObject, out int iNode))
               {
                GraphicalObject goRelease = mover.ReleasedSource;
                //----------------------------------------------------------------------

@@ -409,7 +409,7 @@ namespace GeometricOptics
          double[] lenIntersects = new double[3 + flash_light.BorderLoop.Length];
       // Борта осветительного прибора
          PointF[] fBorders = flash_light.BorderLoop;
-         PointF ptCross = new PointF(), ptCenter = new PointF();
+         PointF ptCross = new PointF(), ptCrossFar = new PointF();
          int nCross = 0;
          int nShortest;
       // Условие цикла - минимальная из длин до пересечений меньше некой максимальной длины
@@ -432,16 +432,16 @@ namespace GeometricOptics
             {
                lenIntersects[i] = len;
             }
-            PointF ptCenterNearest = new PointF(0, 0),  ptCenterFurthest = new PointF(0,0);
+            PointF ptCrossInner = new PointF(0, 0),  ptCrossOuter = new PointF(0,0);
         // Смотрим пересечения с внутренней кривой (стороной AB)
             Auxi_Geometry.RayArc_CrossingsInOrder(ptSource, ptLong,
                           m_lens.Center_InnerCurve, m_lens.RadiusInner,
                           Auxi_Convert.RadianToDegree(m_lens.AngleInnerCenterToA),
                           Auxi_Convert.RadianToDegree(-2 * m_lens.AlphaInner),
-                          out nCross, out ptCross, out ptCenter);
+                          out nCross, out ptCross, out ptCrossFar);
             if (nCross > 0)
             {
-               ptCenterNearest = ptCross;
+               ptCrossInner = ptCross;
                lenIntersects[0] = Auxi_Geometry.Distance(ptSource, ptCross);
             }
         // Смотрим пересечения с внешней кривой (стороной DE)
@@ -449,10 +449,10 @@ namespace GeometricOptics
                           m_lens.Center_OuterCurve, m_lens.RadiusOuter,
                           Auxi_Convert.RadianToDegree(m_lens.AngleOuterCenterToD),
                           Auxi_Convert.RadianToDegree(-2 * m_lens.AlphaOuter),
-                          out nCross, out ptCross, out ptCenter);
+                          out nCross, out ptCross, out ptCrossFar);
             if (nCross > 0)
             {
-               ptCenterFurthest = ptCross;
+               ptCrossOuter = ptCross;
                lenIntersects[1] = Auxi_Geometry.Distance(ptSource, ptCross);
             }
 
@@ -492,14 +492,14 @@ namespace GeometricOptics
                double alphaIn;
                if (nShortest == 0)
                {
-                  alphaIn = Auxi_Common.LimitedRadian( Auxi_Geometry.Angle(m_lens.Center_InnerCurve, ptCenterNearest) - Math.PI / 2);
-                  opiC = new OpticalBorder("OptBorder", ptCenterNearest,		// contact
+                  alphaIn = Auxi_Common.LimitedRadian( Auxi_Geometry.Angle(m_lens.Center_InnerCurve, ptCrossInner) - Math.PI / 2);
+                  opiC = new OpticalBorder("OptBorder", ptCrossInner,		// contact
                      alphaIn, 70, indexRefraction_Glass, indexRefraction_Air);
                }
                else if (nShortest == 1)
                {
-                  alphaIn = Auxi_Common.LimitedRadian( Auxi_Geometry.Angle(m_lens.Center_OuterCurve, ptCenterFurthest) - Math.PI /2);
-                  opiC = new OpticalBorder("OptBorder", ptCenterFurthest,	    // contact
+                  alphaIn = Auxi_Common.LimitedRadian( Auxi_Geometry.Angle(m_lens.Center_OuterCurve, ptCrossOuter) - Math.PI /2);
+                  opiC = new OpticalBorder("OptBorder", ptCrossOuter,	    // contact
                      alphaIn, 70, indexRefraction_Air, indexRefraction_Glass);
                }
                else if (nShortest == 2)
@@ -761,12 +761,12 @@ namespace GeometricOptics
       // Запись и чтение из регистра
       private void SaveIntoRegistry()
       {
-         string strValues = Form_Main.strRegKey + strAddRegKey;
+         string strKey = Form_Main.strRegKey + strAddRegKey;
 
          RegistryKey regKey = null;
          try
          {
-            regKey = Registry.CurrentUser.CreateSubKey(strValues);
+            regKey = Registry.CurrentUser.CreateSubKey(strKey);
             if (regKey != null)
             {
                regKey.SetValue(nameMain, new string[]
@@ -799,11 +799,11 @@ namespace GeometricOptics
 
       private void RestoreFromRegistry()
       {
-         string strValues = Form_Main.strRegKey + strAddRegKey;
+         string strKey = Form_Main.strRegKey + strAddRegKey;
          RegistryKey regKey = null;
          try
          {
-            regKey = Registry.CurrentUser.OpenSubKey(strValues);
+            regKey = Registry.CurrentUser.OpenSubKey(strKey);
             if(regKey != null)
             {
                string[] res = (string[])regKey.GetValue(nameMain);

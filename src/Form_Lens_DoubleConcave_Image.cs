@@ -306,8 +306,8 @@ namespace GeometricOptics
       {
          this.ptMouse_Up = e.Location;
          double lenMouse = MoveGraphLibrary.Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
-         int iNode, typ;
-         if(mover.Release(out iNode, out typ))
+         int iObject, iNode;
+         if(mover.Release(out iObject, out iNode))
          {
             MoveGraphLibrary.GraphicalObject grfObj = mover.ReleasedSource;
             if(e.Button == MouseButtons.Left)
@@ -649,12 +649,12 @@ namespace GeometricOptics
          {
             if(MoveGraphLibrary.Auxi_Geometry.Line_Crossing(ptsA[2], ptsA[3], ptsB[2], ptsB[3], out ptCross))
             {
-               float dY = Math.Abs(xLens - ptCross.X);
+               float distImage = Math.Abs(xLens - ptCross.X);
                if(distTheoryForList < 0)
                {
-                  dY *= -1;
+                  distImage *= -1;
                }
-               listRays.Subitem(iRow, 1, dY.ToString("F2"));
+               listRays.Subitem(iRow, 1, distImage.ToString("F2"));
 
                listRays.Subitem(iRow, 2, (yLens - ptCross.Y).ToString("F2"));
 

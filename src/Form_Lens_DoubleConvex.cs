@@ -328,8 +328,8 @@ namespace GeometricOptics
 		{ ptMouse_Up= e.Location;
 		  double r= Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
 
-			int node, index;
-			if(mover.Release(out node, out index))
+			int iObject, iNode;
+			if(mover.Release(out iObject, out iNode))
 			{ GraphicalObject source= mover.ReleasedSource;
 
 					// ЛЕВАЯ КНОПКА -----------------------
@@ -532,8 +532,8 @@ namespace GeometricOptics
 
 			OpticalBorder border= new OpticalBorder("Border_L", ptCross,
 							rR, 70, indexRefraction_Air, indexRefraction_Glass);
-			RayBorderInteraction Row= border.Interaction(ptSource, angle, px);
-			angle= Row.AngleOut;
+			RayBorderInteraction interaction= border.Interaction(ptSource, angle, px);
+			angle= interaction.AngleOut;
 			ptSource= ptCross;
 			ptEnd= Auxi_Geometry.PointToPoint(ptSource, angle, px);
 
@@ -551,8 +551,8 @@ namespace GeometricOptics
 
 			OpticalBorder border2= new OpticalBorder("Border_R", ptCross,
 							rR, 70, indexRefraction_Air, indexRefraction_Glass);
-			RayBorderInteraction Row2= border2.Interaction(ptSource, angle, px);
-			angle= Row2.AngleOut;
+			RayBorderInteraction interaction2= border2.Interaction(ptSource, angle, px);
+			angle= interaction2.AngleOut;
 			ptSource= ptCross;
 			ptEnd= Auxi_Geometry.PointToPoint(ptSource, angle, px);
 			pts.Add(ptEnd);

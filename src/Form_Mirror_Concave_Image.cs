@@ -528,8 +528,8 @@ namespace GeometricOptics {
 			ptMouse_Up = e.Location;
 			double distUpDown = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
 			int catched;
-			int srcType;
-			if(mover.Release(out catched, out srcType)) {
+			int iNode;
+			if(mover.Release(out catched, out iNode)) {
 				GraphicalObject goReleased = mover.ReleasedSource;
 				if(e.Button == MouseButtons.Left) {
 					if(ForcedRelocation()) {

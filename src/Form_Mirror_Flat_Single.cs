@@ -182,9 +182,9 @@ public partial class Form_Mirror_Flat_Single : Form
 
       ptMouse_Up = e.Location;
       double dist = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
-      int dummy_node;
-      int dummy_idSpot;
-      if (mover.Release(out dummy_node, out dummy_idSpot))
+      int iObject;
+      int iNode;
+      if (mover.Release(out iObject, out iNode))
          {
          GraphicalObject gobj = mover.ReleasedSource;
          #region Left button
@@ -284,22 +284,22 @@ public partial class Form_Mirror_Flat_Single : Form
    #region Blocking arrangement
    public bool ForbiddenPlacement()
       {
-      bool bDummy = false;
+      bool bForbidden = false;
       PointF ptCross = new PointF();
-      PointF[] LRef = flash_light.BorderLoop;
-      PointF[] MR = mirror.BorderLoop;
+      PointF[] vertsFlash = flash_light.BorderLoop;
+      PointF[] vertsMirror = mirror.BorderLoop;
       GraphicalObject gobj = mover.ReleasedSource;
 
-      if (Auxi_Geometry.Crossing_Polylines(LRef, MR, ref ptCross)
-            || Auxi_Geometry.PointInsideConvexPolygon(LRef[0], mirror.Vertices))
+      if (Auxi_Geometry.Crossing_Polylines(vertsFlash, vertsMirror, ref ptCross)
+            || Auxi_Geometry.PointInsideConvexPolygon(vertsFlash[0], mirror.Vertices))
          {
          if (gobj is Flashlight)
             flash_light.MoveToSavedPosition();
          else if (gobj is Mirror_Flat)
             mirror.MoveToSavedPosition();
-         bDummy = true;
+         bForbidden = true;
          }
-      return bDummy;
+      return bForbidden;
       }
    #endregion
 
@@ -376,16 +376,16 @@ public partial class Form_Mirror_Flat_Single : Form
                }
             else
                { // Absorption by the other mirror's borders or by the flashlight
-               OpticalBorder Order;
+               OpticalBorder border;
                if (indexMin < 4)
-                  Order = new OpticalBorder("MirrorBorder_" + indexMin.ToString(),
+                  border = new OpticalBorder("MirrorBorder_" + indexMin.ToString(),
                                  vertsMirror[indexMin], vertsMirror[indexMin+1],
                                                           OpticalType.Absorption);
                else
-                  Order = new OpticalBorder("FlashBorder",
+                  border = new OpticalBorder("FlashBorder",
                                  vertsFlash[indexMin-4], vertsFlash[indexMin-3],
                                                           OpticalType.Absorption);
-               RayBorderInteraction dataMir = Order.Interaction(currSource, currAngle,
+               RayBorderInteraction dataMir = border.Interaction(currSource, currAngle,
                                                                       lengthToFullfill);
                ptStop = dataMir.TouchPoint;
                ptsRay.Add(ptStop);

@@ -257,8 +257,8 @@ namespace GeometricOptics
 		{
 			ptMouse_Up = e.Location;
 			double d = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
-			int ixPrevObj, nodPrevNod;
-			if (mover.Release(out ixPrevObj, out nodPrevNod)) {
+			int iObject, iNode;
+			if (mover.Release(out iObject, out iNode)) {
 				GraphicalObject go = mover.ReleasedSource;
 				if(e.Button == MouseButtons.Left) {
 					return;

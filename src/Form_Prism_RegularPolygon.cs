@@ -226,8 +226,8 @@ namespace GeometricOptics
         {
             ptMouse_Up = e.Location;
             double len = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
-            int iNode, iElem;
-            if (mover.Release(out iNode, out iElem))
+            int iObject, iElem;
+            if (mover.Release(out iObject, out iElem))
             {
                 GraphicalObject source = mover.ReleasedSource;
                 if (e.Button == MouseButtons.Left)

@@ -628,10 +628,10 @@ namespace GeometricOptics
             double dist = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
 
             // for release
-            int iNode, iNumber;
+            int iObject, iNode;
 
             // release
-            if (mover.Release(out iNode, out iNumber))
+            if (mover.Release(out iObject, out iNode))
             {
                 GraphicalObject grobj = mover.ReleasedSource;
                 if (e.Button == MouseButtons.Left)
@@ -833,7 +833,7 @@ namespace GeometricOptics
             PointF ray_source_1 = flash_light.RaySource;
             double ray_angle = flash_light.Angle;
             double distance = 5000;
-            PointF ray_source_2 = Auxi_Geometry.PointToPoint(ray_source_1, ray_angle, distance);
+            PointF ray_directed = Auxi_Geometry.PointToPoint(ray_source_1, ray_angle, distance);
             PointF A_out_1 = default(PointF), A_out_2 = default(PointF);
 
             // radCircles, dy_circles_space - see above
@@ -846,7 +846,7 @@ namespace GeometricOptics
             ClearRays();
 
             // if flashlight ray crosses a circle
-            if (Auxi_Geometry.Crossing_LineCircle(ray_source_1, ray_source_2, circle[0].Center, circle[0].Radius, ref A_out_1, ref A_out_2))
+            if (Auxi_Geometry.Crossing_LineCircle(ray_source_1, ray_directed, circle[0].Center, circle[0].Radius, ref A_out_1, ref A_out_2))
             {
                 // impact parameter
                 RelativeImpactParameter();
@@ -963,10 +963,10 @@ namespace GeometricOptics
                             ptsTmp.Add(ptRightEnd);
 
                             // crossing of the incoming and the outgoing rays
-                            PointF dummy;
-                            Auxi_Geometry.Line_Crossing(ptsTmp[0], ptsTmp[1], ptsTmp[3], ptsTmp[4], out dummy);
+                            PointF ptCross;
+                            Auxi_Geometry.Line_Crossing(ptsTmp[0], ptsTmp[1], ptsTmp[3], ptsTmp[4], out ptCross);
                             // main angle
-                            double anglebetweenLines = 180 - Auxi_Convert.RadianToDegree(Auxi_Geometry.AngleBetweenLines(ptsTmp[0], dummy, ptsTmp[4]));
+                            double anglebetweenLines = 180 - Auxi_Convert.RadianToDegree(Auxi_Geometry.AngleBetweenLines(ptsTmp[0], ptCross, ptsTmp[4]));
 
                             listAngles.Subitem(iDroplet, 1, anglebetweenLines.ToString("F2"));
                         }

@@ -353,13 +353,13 @@ public class Form_Refraction : Form
 			"Parameter", "Value"};
 
 		// Items
-		double isq= Auxi_Convert.RadianToDegree(
+		double angleCritical= Auxi_Convert.RadianToDegree(
 		     Math.Asin( indexRefraction_Air / indexRefraction_Water));
 
 		string[]	strItems= {
 			"Index of refraction (air)",	"1.0003",
 			"Index of refraction (water)",	"1.33",
-			"Critical angle",		isq.ToString( "F2"),
+			"Critical angle",		angleCritical.ToString( "F2"),
 			"Angle of incidence",		" ",
 			"Angle of refraction",	" "
 		};
@@ -492,8 +492,8 @@ public class Form_Refraction : Form
 		      dist= Auxi_Geometry.Distance( ptMouse_Down, ptMouse_Up);
 
 		int
-		      caughtNode, caughtWhere;
-		if ( mover.Release( out caughtNode, out caughtWhere)) {	// GraphicalObject
+		      iObject, iNode;
+		if ( mover.Release( out iObject, out iNode)) {	// GraphicalObject
 			GraphicalObject
 			     go= mover.ReleasedSource;
 

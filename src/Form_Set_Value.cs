@@ -138,7 +138,7 @@ namespace GeometricOptics
             ptMouse_Up = e.Location;
             double distance = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
 
-            if (mover.Release(out int idx, out int n_crossed))
+            if (mover.Release(out int idx, out int iNode))
             {
                 GraphicalObject released = mover.ReleasedSource;
 

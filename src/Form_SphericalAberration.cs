@@ -190,8 +190,8 @@ namespace GeometricOptics {
         private void OnMouseUp(object sender, MouseEventArgs e) {
             this.ptMouse_Up = e.Location;
             double dDistance = Auxi_Geometry.Distance(this.ptMouse_Down, this.ptMouse_Up);
-            int cntLine; int nLine; // В данном проекте не нужны
-            if(this.mover.Release(out cntLine, out nLine)) {
+            int iObject; int iNode; // В данном проекте не нужны
+            if(this.mover.Release(out iObject, out iNode)) {
                 var rlsdSource = this.mover.ReleasedSource;
                 if(e.Button == MouseButtons.Left) {
                     if(this.ForbiddenPlacement()) // Если сработало, надо выровнять источник или зеркало в соответствии с сохранённой позицией
@@ -425,15 +425,15 @@ namespace GeometricOptics {
             PointF B = this.mirror.Point_B;
             PointF pt2 = Auxi_Geometry.PointToPoint(ptSource, angle2, 2000);
             PointF ptTmp = new PointF(), ptCross = new PointF(), center;
-            double distAB;
+            double radius;
             var ptsRayRoute = new List<PointF>();
             // Проверка условия существования к.л.луча
             if(ptSource.X < A.X && ptSource.Y > A.Y && ptSource.Y < B.Y) {
                 ptsRayRoute.Add(ptSource);
                 center = this.mirror.Center;
                 PointF pt0 = new PointF(), ptN = new PointF();
-                distAB = this.mirror.RadiusCurvature;
-                Auxi_Geometry.Crossing_LineCircle(ptSource, pt2, center, distAB, ref pt0, ref ptN);
+                radius = this.mirror.RadiusCurvature;
+                Auxi_Geometry.Crossing_LineCircle(ptSource, pt2, center, radius, ref pt0, ref ptN);
                 if(Auxi_Geometry.OppositeSideOfLine(A, B, ptSource, pt0)) {
                     ptTmp = pt0;
                 } else {
@@ -448,7 +448,7 @@ namespace GeometricOptics {
                         ptsRayRoute.Add(pt2);
                         break; // until
                     }
-                    Auxi_Geometry.Crossing_LineCircle(ptTmp, pt2, center, distAB, ref pt0, ref ptN);
+                    Auxi_Geometry.Crossing_LineCircle(ptTmp, pt2, center, radius, ref pt0, ref ptN);
                     if(Auxi_Geometry.Distance(ptTmp, pt0) > Auxi_Geometry.Distance(ptTmp, ptN)) {
                         ptTmp = pt0;
                     } else {

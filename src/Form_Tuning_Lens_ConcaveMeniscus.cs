@@ -538,11 +538,11 @@ namespace GeometricOptics
             int iObject, node;
             if (mover.Release(out iObject, out node))
             {
-                GraphicalObject obj_opposed = mover.ReleasedSource;
-                long ID = obj_opposed.ID;
+                GraphicalObject obj_released = mover.ReleasedSource;
+                long ID = obj_released.ID;
                 if (e.Button == MouseButtons.Left)
                 {
-                    if ((obj_opposed is Button_GR) && btnPressed.Enabled)
+                    if ((obj_released is Button_GR) && btnPressed.Enabled)
                     {
                         // Interrelation objects
                         if ((node == Button_GR.Node_Body) && L <= 3)
@@ -559,7 +559,7 @@ namespace GeometricOptics
                         if (evChanged != null) { evChanged(this, new EventArgs()); }
                         RenewMover();
                     }
-                    else if ((obj_opposed is CheckBox_GR) && L <= 3)
+                    else if ((obj_released is CheckBox_GR) && L <= 3)
                     {
                         if (ID == chboxNamesAll.ID)
                         {
@@ -577,7 +577,7 @@ namespace GeometricOptics
                         if (evChanged != null) { evChanged(this, new EventArgs()); }
                         Invalidate();
                     }
-                    else if ((obj_opposed is Rectangle_CellsInView) && L <= 3)
+                    else if ((obj_released is Rectangle_CellsInView) && L <= 3)
                     {
                         if (ID == cellsNames.ID) { ChangeShownNames(); }
                         else { ChangeShownMarks(); }
@@ -585,10 +585,10 @@ namespace GeometricOptics
                 }
                 else if ((e.Button == MouseButtons.Right) && (L <= 3))
                 {
-                    if (obj_opposed is Group_ArbitraryElements) { ContextMenuStrip = menuOnGroup; }
-                    else if (obj_opposed is CheckBox_GR) { ContextMenuStrip = menuOnCheckBox; }
-                    else if (obj_opposed is Comment_ToRectangle) { ContextMenuStrip = menuOnComment; }
-                    else if (obj_opposed is Info_Resizable) { ContextMenuStrip = menuOnInfo; }
+                    if (obj_released is Group_ArbitraryElements) { ContextMenuStrip = menuOnGroup; }
+                    else if (obj_released is CheckBox_GR) { ContextMenuStrip = menuOnCheckBox; }
+                    else if (obj_released is Comment_ToRectangle) { ContextMenuStrip = menuOnComment; }
+                    else if (obj_released is Info_Resizable) { ContextMenuStrip = menuOnInfo; }
                 }
             }
             else

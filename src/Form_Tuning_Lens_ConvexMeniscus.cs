@@ -660,10 +660,10 @@ namespace GeometricOptics
 			this.ptMouse_Up = e.Location;
 			double travelDistance = Auxi_Geometry.Distance(this.ptMouse_Down, this.ptMouse_Up);
 
-			int iCaughtNode;
+			int iReleasedObject;
 			int iReleasedNode;
 
-			if (this.mover.Release(out iCaughtNode, out iReleasedNode))
+			if (this.mover.Release(out iReleasedObject, out iReleasedNode))
 			{
 				GraphicalObject releasedSource = this.mover.ReleasedSource;
 				long releasedID = releasedSource.ID;

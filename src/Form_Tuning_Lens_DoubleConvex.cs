@@ -560,8 +560,8 @@ namespace GeometricOptics
         {
             ptMouse_Up = e.Location;
             double dbDelta = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
-            int iSrcNode = 0, iRelNode = 0;
-            if (mover.Release(out iSrcNode, out iRelNode))
+            int iObject = 0, iRelNode = 0;
+            if (mover.Release(out iObject, out iRelNode))
             {
                 GraphicalObject source = mover.ReleasedSource;
                 long id = source.ID;

@@ -548,9 +548,9 @@ namespace GeometricOptics
             ptMouse_Up = e.Location;
             double distUpDown = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
 
-            int iNodeReleased;
+            int iObjectReleased;
             int iNodeCaught;
-            if (mover.Release(out iNodeReleased, out iNodeCaught))
+            if (mover.Release(out iObjectReleased, out iNodeCaught))
             {
                 GraphicalObject goReleased = mover.ReleasedSource;
                 long IDcaught = goReleased.ID;

@@ -930,9 +930,9 @@ namespace GeometricOptics
 
             double path = Auxi_Geometry.Distance(ptMouse_Down, ptMouse_Up);
 
-            int iMouse;
+            int iObject;
             int iGripChecked;
-            bool bSensitive = mover.Release(out iMouse, out iGripChecked);
+            bool bSensitive = mover.Release(out iObject, out iGripChecked);
 
             if (bSensitive)
             {
@@ -1074,9 +1074,9 @@ namespace GeometricOptics
             if (bSensitive)
             {
                 GraphicalObject sourceChecked = mover.CaughtSource;
-                int iMouse = mover.CaughtNode;
+                int iNode = mover.CaughtNode;
 
-                if (sourceChecked is Trackbar_GR && iMouse == Trackbar_GR.Node_Slider)
+                if (sourceChecked is Trackbar_GR && iNode == Trackbar_GR.Node_Slider)
                 {
                     mirrorSrc.Thickness = minThickness + (maxThickness - minThickness) * trackbar.Coefficient;
                     if (Changed != null)

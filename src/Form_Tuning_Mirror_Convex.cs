@@ -140,16 +140,16 @@ namespace GeometricOptics
             }
 
             Spaces sp = new Spaces(this, this.fntSelected);
-            Single i;
+            Single x;
 
             // Body group.
-            i = sp.FormSideSpace;
-            DefaultView_groupBody(new PointF(i, 30));
+            x = sp.FormSideSpace;
+            DefaultView_groupBody(new PointF(x, 30));
 
             // Auxiliary lines group.
             Single y = sp.VerMin + this.groupBody.TitleProminence;
-            this.groupBody.Location = new PointF(i, y);
-            DefaultView_groupAuxiLines(new PointF(i, this.groupBody.Bottom + y));
+            this.groupBody.Location = new PointF(x, y);
+            DefaultView_groupAuxiLines(new PointF(x, this.groupBody.Bottom + y));
 
             // Point names group.
             DefaultView_groupNames(new PointF(Math.Max(this.groupBody.Right, this.groupAuxiLines.Right) + sp.Hor_betweenFrames, this.groupBody.FrameArea.Top));
@@ -163,7 +163,7 @@ namespace GeometricOptics
             this.chbox_SDC.Location = new PointF(this.chbox_SDC.Left, y3 + sp.Ver_betweenFrames + (this.chbox_SDC.Location.Y - this.chbox_SDC.RectAround.Top));
 
             // Info.
-            this.info = new Info_Resizable(this, this.mover, new PointF(i, Math.Max(this.groupAuxiLines.Bottom, this.chbox_SDC.Bottom) + sp.Ver_betweenFrames), this.txtInfo, this.fntSelected, Color.LightYellow);
+            this.info = new Info_Resizable(this, this.mover, new PointF(x, Math.Max(this.groupAuxiLines.Bottom, this.chbox_SDC.Bottom) + sp.Ver_betweenFrames), this.txtInfo, this.fntSelected, Color.LightYellow);
 
             // Size of the form.
             this.ClientSize = Size.Round(new SizeF(Math.Max(Math.Max(this.groupMarks.Right, this.chbox_SDC.Right), this.info.Right) + sp.FormSideSpace, this.info.Bottom + sp.FormBtmSpace));
@@ -562,8 +562,8 @@ namespace GeometricOptics
             this.ptMouse_Up = e.Location;
             Double dst = Auxi_Geometry.Distance(this.ptMouse_Down, this.ptMouse_Up);
 
-            Int32 ndx_down, ndx_up;
-            if (this.mover.Release(out ndx_down, out ndx_up))
+            Int32 iObject, iNode;
+            if (this.mover.Release(out iObject, out iNode))
             {
                 GraphicalObject gobj = this.mover.ReleasedSource;
                 Int64 idx = gobj.ID;
@@ -572,7 +572,7 @@ namespace GeometricOptics
                 {
                     if (gobj is Button_GR && this.btnPressed.Enabled)
                     {
-                        if (ndx_up == Button_GR.Node_Body && dst <= 3)
+                        if (iNode == Button_GR.Node_Body && dst <= 3)
                         {
                             if (idx == btnFont.ID) ChangeFont_PointNames();
                             else if (idx == this.btnClr_Names.ID) ChangeColor_PointNames();

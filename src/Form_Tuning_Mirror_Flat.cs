@@ -328,26 +328,26 @@ namespace GeometricOptics {
       int iObject, iNode;
       if (this.mover.Release(out iObject, out iNode)) {
         GraphicalObject grphObj = this.mover.ReleasedSource;
-        long iCnt = grphObj.ID;
+        long id = grphObj.ID;
         if (e.Button == MouseButtons.Left) {
           if ((grphObj is Button_GR) && this.btnPressed.Enabled) {
             if (iNode == Button_GR.Node_Body && dblDist <= 3) {
-              if (iCnt == this.btnFont_PointNames.ID) {
+              if (id == this.btnFont_PointNames.ID) {
                 this.ChangeFont_PointNames();
               }
-              else if (iCnt == this.btnClr_PointNames.ID) {
+              else if (id == this.btnClr_PointNames.ID) {
                 this.ChangeColor_PointNames();
               }
-              else if (iCnt == this.btnClr_Body.ID) {
+              else if (id == this.btnClr_Body.ID) {
                 this.ChangeColor_Body();
               }
-              else if (iCnt == this.btnClr_ReflectiveSide.ID) {
+              else if (id == this.btnClr_ReflectiveSide.ID) {
                 this.ChangeColor_ReflectiveSide();
               }
-              else if (iCnt == this.btnClr_MirrorName.ID) {
+              else if (id == this.btnClr_MirrorName.ID) {
                 this.ChangeColor_MirrorName();
               }
-              else if (iCnt == this.btnFont_MirrorName.ID) {
+              else if (id == this.btnFont_MirrorName.ID) {
                 this.ChangeFont_MirrorName();
               }
             }
@@ -499,9 +499,9 @@ namespace GeometricOptics {
     }
 
     private void Click_miDefaultView_Group(object sender, EventArgs e) {
-      long iCnt = this.groupPressed.ID;
+      long id = this.groupPressed.ID;
       PointF ptLT = this.groupPressed.Location;
-      if (iCnt == this.groupPointNames.ID) {
+      if (id == this.groupPointNames.ID) {
         this.DefaultView_groupPointNames(ptLT);
       }
       else {

@@ -168,7 +168,7 @@ public class GlassPlate_Vertical: GraphicalObject {
     float padHorizontally = bPadHorizontally ? 3 : 0;
     float padVertically = bPadVertically ? 3 : 0;
 
-    CoverNode[] ptr = new CoverNode[] {
+    CoverNode[] nodes = new CoverNode[] {
 
       // corners
       new CoverNode(0, m_ptsCorner[0], padding, Cursors.SizeNWSE),
@@ -187,7 +187,7 @@ public class GlassPlate_Vertical: GraphicalObject {
     };
 
     // set new cover
-    cover = new Cover(ptr);
+    cover = new Cover(nodes);
 
     // behaviour
     if (!Movable) {

@@ -605,7 +605,7 @@ namespace GeometricOptics
             // set the cover and behaviour
             float sensCorner = bReconfigurable ? 4 : 0;
             float sensEdges = bReconfigurable ? 3 : 0;
-            CoverNode[] nomi = new CoverNode[] {
+            CoverNode[] nodes = new CoverNode[] {
             new CoverNode(0,ptA,sensCorner),
             new CoverNode(1,ptB,sensCorner),
             new CoverNode(2,ptD,sensCorner),
@@ -616,7 +616,7 @@ namespace GeometricOptics
             new CoverNode(7,ptCR,radius_R,Behaviour.Transparent),
             new CoverNode(8,Corners)
         };
-            cover = new Cover(nomi);
+            cover = new Cover(nodes);
             if (ptCL.Y == ptCR.Y)
             {
                 cover.SetCursor(NodeShape.Circle, Cursors.SizeWE);
@@ -708,7 +708,7 @@ namespace GeometricOptics
         }
         public override bool MoveNode(int iNode, int dx, int dy, Point ptMouse, MouseButtons catcher)
         {
-            bool som = false;
+            bool bMoved = false;
             if (catcher == MouseButtons.Left)
             {
                 if ((iNode == 0) || (iNode == 1))
@@ -727,7 +727,7 @@ namespace GeometricOptics
                         alpha_R = alpha_L;
                     }
                     CalcMainPoints();
-                    som = true;
+                    bMoved = true;
                 }
                 else if ((iNode == 2) || (iNode == 3))
                 {
@@ -745,7 +745,7 @@ namespace GeometricOptics
                         alpha_L = alpha_R;
                     }
                     CalcMainPoints();
-                    som = true;
+                    bMoved = true;
                 }
                 else if ((iNode == 4) || (iNode == 5))
                 {
@@ -758,12 +758,12 @@ namespace GeometricOptics
                     radius_R = (halfDiameter * halfDiameter / sagitta_R + sagitta_R) / 2;
                     alpha_R = Math.Asin(halfDiameter / radius_R);
                     CalcMainPoints();
-                    som = true;
+                    bMoved = true;
                 }
                 else if (base.Movable)
                 {
                     Move(dx, dy);
-                    som = true;
+                    bMoved = true;
                 }
                 else AdjustCursorPosition(ptPressed);
             }
@@ -774,11 +774,11 @@ namespace GeometricOptics
                     double rotDirection = Auxi_Geometry.Angle(ptM, ptMouse);
                     m_angle = (rotDirection - compensation);
                     CalcMainPoints();
-                    som = true;
+                    bMoved = true;
                 }
                 else AdjustCursorPosition(ptPressed);
             }
-            return som;
+            return bMoved;
         }
         public void IntoRegistry(RegistryKey regkey, string strAdd)
         {

@@ -832,49 +832,49 @@ namespace GeometricOptics
 
     if ( frm != null && mvr != null && str != null && str.Length == 58 && Convert.ToInt32( str [0] ) == 801 ) 
     {
-     Mirror_Concave mrcnvcv = new Mirror_Concave( frm, mvr, 
+     Mirror_Concave mirror = new Mirror_Concave( frm, mvr, 
       Auxi_Convert.ToPointF( str, 1 ),  
       Convert.ToDouble( str [3] ), Convert.ToDouble( str [4] ), 
       Auxi_Convert.RadianToDegree( Convert.ToDouble( str [5] ) ),     
       Auxi_Convert.ToColor( str, 6 ) );
 
-     if ( mrcnvcv != null )
+     if ( mirror != null )
      {      
-       mrcnvcv.Thickness  =  Convert.ToDouble( str [10] );
-       mrcnvcv.ShowAxis = Convert.ToBoolean( str[11] );
-       mrcnvcv.Show_LinesToEnds  = Convert.ToBoolean( str [12] );
-       mrcnvcv.Show_Chord = Convert.ToBoolean( str[13] );
-       mrcnvcv.PenAuxiLines  = Auxi_Convert.ToPen( str, 14 );
-       mrcnvcv.Color_ReflectiveSide  = Auxi_Convert.ToColor( str, 20 );
-       mrcnvcv.ShowMark_A  = Convert.ToBoolean( str [24] );
-       mrcnvcv.ShowMark_B  = Convert.ToBoolean( str [25] ); 
-       mrcnvcv.ShowMark_C  = Convert.ToBoolean( str [26] );
-       mrcnvcv.ShowMark_E  = Convert.ToBoolean( str [27] );
-       mrcnvcv.ShowMark_F  = Convert.ToBoolean( str [28] ); 
-       mrcnvcv.ShowMark_G  = Convert.ToBoolean( str [29] );
-       mrcnvcv.ShowMark_H  = Convert.ToBoolean( str [30] );
-       mrcnvcv.ShowMark_M  = Convert.ToBoolean( str [31] ); 
-       mrcnvcv.ShowMark_N  = Convert.ToBoolean( str [32] );
-       mrcnvcv.Color_PointMarks  = Auxi_Convert.ToColor( str, 33 );
-       mrcnvcv.ShowName_A = Convert.ToBoolean( str[37] ); 
-       mrcnvcv.ShowName_B  = Convert.ToBoolean( str [38] );
-       mrcnvcv.ShowName_C  = Convert.ToBoolean( str [39] );
-       mrcnvcv.ShowName_E  = Convert.ToBoolean( str [40] ); 
-       mrcnvcv.ShowName_F  = Convert.ToBoolean( str [41] );
-       mrcnvcv.ShowName_G  = Convert.ToBoolean( str [42] );
-       mrcnvcv.ShowName_H  = Convert.ToBoolean( str [43] ); 
-       mrcnvcv.ShowName_M  = Convert.ToBoolean( str [44] ); 
-       mrcnvcv.ShowName_N  = Convert.ToBoolean( str [45] );
-       mrcnvcv.Color_PointNames = Auxi_Convert.ToColor( str, 46 );
-       mrcnvcv.Font_PointNames = Auxi_Convert.ToFont( str, 50 );
-       mrcnvcv.SagittaDirectChange = Convert.ToBoolean( str [53] );
-       mrcnvcv.Reconfigurable = Convert.ToBoolean( str [54] ); 
-       mrcnvcv.Rotatable = Convert.ToBoolean( str [55] );
-       mrcnvcv.Movable = Convert.ToBoolean( str [56] );
-       mrcnvcv.TransparentForMover = Convert.ToBoolean( str [57] );
+       mirror.Thickness  =  Convert.ToDouble( str [10] );
+       mirror.ShowAxis = Convert.ToBoolean( str[11] );
+       mirror.Show_LinesToEnds  = Convert.ToBoolean( str [12] );
+       mirror.Show_Chord = Convert.ToBoolean( str[13] );
+       mirror.PenAuxiLines  = Auxi_Convert.ToPen( str, 14 );
+       mirror.Color_ReflectiveSide  = Auxi_Convert.ToColor( str, 20 );
+       mirror.ShowMark_A  = Convert.ToBoolean( str [24] );
+       mirror.ShowMark_B  = Convert.ToBoolean( str [25] ); 
+       mirror.ShowMark_C  = Convert.ToBoolean( str [26] );
+       mirror.ShowMark_E  = Convert.ToBoolean( str [27] );
+       mirror.ShowMark_F  = Convert.ToBoolean( str [28] ); 
+       mirror.ShowMark_G  = Convert.ToBoolean( str [29] );
+       mirror.ShowMark_H  = Convert.ToBoolean( str [30] );
+       mirror.ShowMark_M  = Convert.ToBoolean( str [31] ); 
+       mirror.ShowMark_N  = Convert.ToBoolean( str [32] );
+       mirror.Color_PointMarks  = Auxi_Convert.ToColor( str, 33 );
+       mirror.ShowName_A = Convert.ToBoolean( str[37] ); 
+       mirror.ShowName_B  = Convert.ToBoolean( str [38] );
+       mirror.ShowName_C  = Convert.ToBoolean( str [39] );
+       mirror.ShowName_E  = Convert.ToBoolean( str [40] ); 
+       mirror.ShowName_F  = Convert.ToBoolean( str [41] );
+       mirror.ShowName_G  = Convert.ToBoolean( str [42] );
+       mirror.ShowName_H  = Convert.ToBoolean( str [43] ); 
+       mirror.ShowName_M  = Convert.ToBoolean( str [44] ); 
+       mirror.ShowName_N  = Convert.ToBoolean( str [45] );
+       mirror.Color_PointNames = Auxi_Convert.ToColor( str, 46 );
+       mirror.Font_PointNames = Auxi_Convert.ToFont( str, 50 );
+       mirror.SagittaDirectChange = Convert.ToBoolean( str [53] );
+       mirror.Reconfigurable = Convert.ToBoolean( str [54] ); 
+       mirror.Rotatable = Convert.ToBoolean( str [55] );
+       mirror.Movable = Convert.ToBoolean( str [56] );
+       mirror.TransparentForMover = Convert.ToBoolean( str [57] );
 
      } 
-      return mrcnvcv;                       
+      return mirror;                       
     }
     else return null;
   }

@@ -60,8 +60,8 @@ namespace GeometricOptics {
             m_supervisor = mvr;
             
 
-            double sin60 = minSide / Math.Sqrt(3);                                                        // Минимальное расстояние from center to vertex.
-            radius = Math.Max(sin60, Math.Abs(radius));
+            double minRadius = minSide / Math.Sqrt(3);                                                        // Минимальное расстояние from center to vertex.
+            radius = Math.Max(minRadius, Math.Abs(radius));
 
             m_points[0] = Auxi_Geometry.PointToPoint(pt_center, -5 * Math.PI / 6, radius);
             m_points[1] = Auxi_Geometry.PointToPoint(pt_center, Math.PI / 2, radius);
@@ -512,9 +512,9 @@ namespace GeometricOptics {
             }
             else if (catcher == MouseButtons.Right) {
                 if (Rotatable) {
-                    double passiveFactor = Auxi_Geometry.Angle(ptCenter, (PointF)ptMouse);
+                    double angleMouse = Auxi_Geometry.Angle(ptCenter, (PointF)ptMouse);
                     for (int i = 0; i < 3; i ++) {
-                        m_points[i] = Auxi_Geometry.PointToPoint(ptCenter, Auxi_Common.LimitedRadian(passiveFactor - compensation[i]), radii[i]);
+                        m_points[i] = Auxi_Geometry.PointToPoint(ptCenter, Auxi_Common.LimitedRadian(angleMouse - compensation[i]), radii[i]);
                     }
                     b = true;
                 }
